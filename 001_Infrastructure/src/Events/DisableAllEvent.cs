@@ -1,0 +1,11 @@
+using Prism.Events;
+using Infrastructure.Models;
+
+namespace Infrastructure.Events
+{
+    /// <summary>
+    /// Carries a flag for disabling all lights.
+    /// </summary>
+    public class DisableAllEvent : PubSubEvent<bool>
+    { }
+}
