@@ -1,5 +1,5 @@
 using Prism.Modularity;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Infrastructure
 {

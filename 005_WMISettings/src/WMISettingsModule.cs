@@ -1,10 +1,10 @@
 using Infrastructure.Service;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Lifetime;
 using Prism.Modularity;
 using Prism.Regions;
 using WMISettings.Interfaces;
 using WMISettings.Models.Indicators;
-using WMISettings.Views;
 using WMISettings.Models.Service;
 
 namespace WMISettings

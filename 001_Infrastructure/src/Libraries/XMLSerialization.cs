@@ -68,7 +68,7 @@ namespace Infrastructure.Libraries
         /// <param name="FileName">The name of the XML file that will contain the serialized data.</param>
         /// <param name="root">The name you want the root element to have in the output file. If you want it to be [XmlRootAttribute("YourRootNode", IsNullable = false)],
         /// then specify "YourRootNode" for rootElementName. Or you can pass in an empty string "" if you don't need a defined root element in the output file</param>
-        public static void Serialize<T>(T dataObject, string FilePath, string FileName, string root)
+        public static void Serialize<T>(T dataObject, string FilePath, string FileName, string root = "")
         {
             XmlSerializer xmlSerializer = null;
 

@@ -6,7 +6,8 @@ using LEDControl.Views;
 using Prism.Logging;
 using Prism.Modularity;
 using Prism.Regions;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Lifetime;
 using Infrastructure.Interfaces;
 using Prism.Events;
 

@@ -7,7 +7,7 @@ using LEDProfiles.Events;
 using LEDProfiles.Interfaces;
 using LEDProfiles.Models.XML;
 using LEDProfiles.Views;
-using Microsoft.Practices.Unity;
+using Unity;
 using Prism.Events;
 using Prism.Logging;
 using System;

@@ -1,7 +1,7 @@
 using Infrastructure.Interfaces;
 using Infrastructure.Models;
 using Infrastructure.Service;
-using Microsoft.Practices.Unity;
+using Unity;
 using Prism.Events;
 using System;
 using System.Collections;
@@ -42,7 +42,7 @@ namespace WMISettings.Models
                 foreach (WMI_LED_TYPE led in LEDTypes)
                 {
                     IPowerState setting = _container.Resolve<IPowerState>();
-                    setting.Initialize(led, WMI_LED_COLOR_TYPE.NONE, false);
+                    setting.Initialize(led, WMI_LED_COLOR_TYPE.ERROR, false);
                     setting.ApplySetting = true;
                     retVal.Add(setting);
                 }
@@ -76,7 +76,7 @@ namespace WMISettings.Models
 
         public WMI_LED_INDICATOR_OPTION? GetIndicatorOption(WMI_LED_TYPE Led)
         {
-            return WMI_LED_INDICATOR_OPTION.ETHERNET_ACTIVITY;
+            return WMI_LED_INDICATOR_OPTION.ETHERNET_INDICATOR;
         }
 
         public bool SetIndicatorOption(WMI_LED_TYPE Led, WMI_LED_INDICATOR_OPTION Indicator)
@@ -106,7 +106,7 @@ namespace WMISettings.Models
 
         public LEDSetting GetSoftwareControlSetting(WMI_LED_TYPE Led)
         {
-            return new LEDSetting(Led, WMI_LED_INDICATOR_OPTION.CPU_USAGE, true);
+            return new LEDSetting(Led, WMI_LED_INDICATOR_OPTION.SOFTWARE_INDICATOR_CPU, true, null);
         }
 
         public void RemoveSoftwareControlSetting(WMI_LED_TYPE LED, WMI_LED_INDICATOR_OPTION Indicator)

@@ -1,7 +1,8 @@
 using Infrastructure.Events;
+using Infrastructure.Interfaces;
 using Infrastructure.Models;
 using Infrastructure.Service;
-using Microsoft.Practices.Unity;
+using Unity;
 using Prism.Events;
 using Prism.Logging;
 using System;
@@ -64,7 +65,7 @@ namespace WMISettings.Models
                 foreach (WMI_LED_TYPE led in LEDTypes)
                 {
                     ISetting setting = null;
-                    WMI_LED_COLOR_TYPE colorType = WMI_LED_COLOR_TYPE.NONE;
+                    WMI_LED_COLOR_TYPE colorType = WMI_LED_COLOR_TYPE.ERROR;
                     // A failed colour query leaves the colour type as NONE and does not skip the
                     // LED.
                     byte? value = WMIFunctions.QueryLEDColorType(led, WMICall);
@@ -78,29 +79,29 @@ namespace WMISettings.Models
                     {
                         switch ((WMI_LED_INDICATOR_OPTION)indicator)
                         {
-                            case WMI_LED_INDICATOR_OPTION.DISABLED:
+                            case WMI_LED_INDICATOR_OPTION.DISABLE:
                                 setting = _container?.Resolve<IDisable>();
                                 break;
-                            case WMI_LED_INDICATOR_OPTION.ETHERNET_ACTIVITY:
+                            case WMI_LED_INDICATOR_OPTION.ETHERNET_INDICATOR:
                                 setting = _container?.Resolve<IEthernetActivity>();
                                 break;
-                            case WMI_LED_INDICATOR_OPTION.HDD:
+                            case WMI_LED_INDICATOR_OPTION.HDD_ACTIVITY_INDICATOR:
                                 setting = _container?.Resolve<IHDDActivity>();
                                 break;
-                            case WMI_LED_INDICATOR_OPTION.POWER_LIMIT:
+                            case WMI_LED_INDICATOR_OPTION.POWER_LIMIT_INDICATOR:
                                 setting = _container?.Resolve<IPowerLimit>();
                                 break;
-                            case WMI_LED_INDICATOR_OPTION.POWER_STATE:
+                            case WMI_LED_INDICATOR_OPTION.POWER_STATE_INDICATOR:
                                 setting = _container?.Resolve<IPowerState>();
                                 break;
-                            // SW_CONTROL is a single firmware state shared by every
+                            // SOFTWARE_INDICATOR is a single firmware state shared by every
                             // software-driven mode. The concrete mode is looked up in the
                             // service's stored setting for this LED.
-                            case WMI_LED_INDICATOR_OPTION.SW_CONTROL:
+                            case WMI_LED_INDICATOR_OPTION.SOFTWARE_INDICATOR:
                                 var softwareIndicator = DetermineSoftwareControlType(led);
                                 switch (softwareIndicator)
                                 {
-                                    case WMI_LED_INDICATOR_OPTION.CPU_USAGE:
+                                    case WMI_LED_INDICATOR_OPTION.SOFTWARE_INDICATOR_CPU:
                                         setting = _container?.Resolve<ICPUUsage>();
                                         break;
                                     default:
@@ -109,7 +110,7 @@ namespace WMISettings.Models
                                 }
                                
                                 break;
-                            case WMI_LED_INDICATOR_OPTION.WIFI:
+                            case WMI_LED_INDICATOR_OPTION.WIFI_INDICATOR:
                                 setting = _container?.Resolve<IWiFiActivity>();
                                 break;
                             // An unknown or failed indicator leaves the setting null, so that LED
@@ -137,7 +138,7 @@ namespace WMISettings.Models
                 // A software-controlled LED with no stored setting is announced through an event
                 // and falls through to the unknown-software view.
                 _events.GetEvent<UnknownSoftwareControlFound>().Publish(led);
-                return WMI_LED_INDICATOR_OPTION.SW_CONTROL;
+                return WMI_LED_INDICATOR_OPTION.SOFTWARE_INDICATOR;
             }
             else
                 return setting.Indicator;
@@ -192,13 +193,13 @@ namespace WMISettings.Models
         }
 
         /// <summary>
-        /// CPU usage exists only in this application. The firmware knows it as SW_CONTROL, so it
+        /// CPU usage exists only in this application. The firmware knows it as SOFTWARE_INDICATOR, so it
         /// must be translated before any firmware call.
         /// </summary>
         public WMI_LED_INDICATOR_OPTION GetWMIIndicatorOption(WMI_LED_INDICATOR_OPTION option)
         {
-            if (option == WMI_LED_INDICATOR_OPTION.CPU_USAGE)
-                return WMI_LED_INDICATOR_OPTION.SW_CONTROL;
+            if (option == WMI_LED_INDICATOR_OPTION.SOFTWARE_INDICATOR_CPU)
+                return WMI_LED_INDICATOR_OPTION.SOFTWARE_INDICATOR;
             else
                 return option;
         }

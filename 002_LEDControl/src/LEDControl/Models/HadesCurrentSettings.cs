@@ -1,7 +1,7 @@
 using Infrastructure.Events;
 using Infrastructure.Interfaces;
 using LEDControl.Interfaces;
-using Microsoft.Practices.Unity;
+using Unity;
 using Microsoft.Win32;
 using Prism.Events;
 using Prism.Logging;
@@ -183,28 +183,28 @@ namespace LEDControl.Models
             
             switch (setting.Indicator)
             {
-                case WMI_LED_INDICATOR_OPTION.DISBALE:
+                case WMI_LED_INDICATOR_OPTION.DISABLE:
                     indicators.Disable = (IDisable)setting;
                     break;
-                case WMI_LED_INDICATOR_OPTION.ETHERNET_ACTIVITY:
+                case WMI_LED_INDICATOR_OPTION.ETHERNET_INDICATOR:
                     indicators.EthernetActivity = (IEthernetActivity)setting;
                     break;
-                case WMI_LED_INDICATOR_OPTION.HDD_ACTIVITY:
+                case WMI_LED_INDICATOR_OPTION.HDD_ACTIVITY_INDICATOR:
                     indicators.HDDActivity = (IHDDActivity)setting;
                     break;
-                case WMI_LED_INDICATOR_OPTION.POWER_LIMIT:
+                case WMI_LED_INDICATOR_OPTION.POWER_LIMIT_INDICATOR:
                     indicators.PowerLimit = (IPowerLimit)setting;
                     break;
-                case WMI_LED_INDICATOR_OPTION.POWER_STATE:
+                case WMI_LED_INDICATOR_OPTION.POWER_STATE_INDICATOR:
                     indicators.PowerState = (IPowerState)setting;
                     break;
-                case WMI_LED_INDICATOR_OPTION.CPU_USAGE:
+                case WMI_LED_INDICATOR_OPTION.SOFTWARE_INDICATOR_CPU:
                     indicators.CPUUsage = (ICPUUsage)setting;
                     break;
-                case WMI_LED_INDICATOR_OPTION.UNKNOWN_SOFTWARE:
+                case WMI_LED_INDICATOR_OPTION.SOFTWARE_INDICATOR:
                     indicators.Unknown = (IUnknownSoftware)setting;
                     break;
-                case WMI_LED_INDICATOR_OPTION.WIRELESS_ACTIVITY:
+                case WMI_LED_INDICATOR_OPTION.WIFI_INDICATOR:
                     indicators.WiFiActivity = (IWiFiActivity)setting;
                     break;
             }
@@ -238,7 +238,7 @@ namespace LEDControl.Models
             {
                 // Relies on enum order: any indicator valued above CPU_USAGE becomes an
                 // IUnknownSoftware on the same LED and colour type.
-                if((int)setting.Indicator > (int)WMI_LED_INDICATOR_OPTION.CPU_USAGE)
+                if((int)setting.Indicator > (int)WMI_LED_INDICATOR_OPTION.SOFTWARE_INDICATOR_CPU)
                 {
                     IUnknownSoftware unknow = _container.Resolve<IUnknownSoftware>();
                     unknow.Initialize(setting.LED, setting.ColorType, true);

@@ -1,7 +1,7 @@
 using Infrastructure.Interfaces;
 using Infrastructure.Models;
 using LEDControl.Interfaces;
-using Microsoft.Practices.Unity;
+using Unity;
 using System.Collections.Generic;
 using System.Windows.Media;
 using WMISettings.Interfaces;
@@ -26,35 +26,35 @@ namespace LEDControl.Models
             List<Infrastructure.Interfaces.ISetting> defaultSettings = new List<Infrastructure.Interfaces.ISetting>();
 
             var OverboostLed = _container.Resolve<IPowerState>();
-            OverboostLed.Initialize(WMI_LED_TYPE.OVERBOOST_LED, WMI_LED_COLOR_TYPE.STANDARD, false);
+            OverboostLed.Initialize(WMI_LED_TYPE.SKULL, WMI_LED_COLOR_TYPE.RGB, false);
             OverboostLed.Color = Colors.Blue;
             defaultSettings.Add(OverboostLed);
 
             var PowerLed = _container.Resolve<IPowerState>();
-            PowerLed.Initialize(WMI_LED_TYPE.POWER_LED, WMI_LED_COLOR_TYPE.STANDARD, false);
+            PowerLed.Initialize(WMI_LED_TYPE.POWER_BUTTON, WMI_LED_COLOR_TYPE.RGB, false);
             PowerLed.Color = Colors.Blue;
             defaultSettings.Add(PowerLed);
 
             var WarningLed = _container.Resolve<IPowerState>();
-            WarningLed.Initialize(WMI_LED_TYPE.WARNING_LED, WMI_LED_COLOR_TYPE.STANDARD, false);
+            WarningLed.Initialize(WMI_LED_TYPE.EYES, WMI_LED_COLOR_TYPE.RGB, false);
             WarningLed.Color = Colors.Red;
             defaultSettings.Add(WarningLed);
 
             var IDELed = _container.Resolve<IHDDActivity>();
-            IDELed.Initialize(WMI_LED_TYPE.IDE_LED, WMI_LED_COLOR_TYPE.STANDARD, false);
+            IDELed.Initialize(WMI_LED_TYPE.FRONT_LED1, WMI_LED_COLOR_TYPE.RGB, false);
             IDELed.Color = Colors.Red;
             defaultSettings.Add(IDELed);
 
             var DiskLed = _container.Resolve<IEthernetActivity>();
-            DiskLed.Initialize(WMI_LED_TYPE.DISK_LED, WMI_LED_COLOR_TYPE.STANDARD, false);
+            DiskLed.Initialize(WMI_LED_TYPE.FRONT_LED2, WMI_LED_COLOR_TYPE.RGB, false);
             DiskLed.Color = Colors.Green;
             defaultSettings.Add(DiskLed);
 
             var PowerStatus = _container.Resolve<IPowerLimit>();
-            PowerStatus.Initialize(WMI_LED_TYPE.POWER_STATUS, WMI_LED_COLOR_TYPE.STANDARD, false);
+            PowerStatus.Initialize(WMI_LED_TYPE.FRONT_LED3, WMI_LED_COLOR_TYPE.RGB, false);
             // Only the power-limit default sets ColorOption; the others keep whatever their
             // objects start with.
-            PowerStatus.ColorOption = COLOR_OPTION.SOLID_COLOR;
+            PowerStatus.ColorOption = COLOR_OPTION.SINGLE_COLOR;
             PowerStatus.Color = Colors.Yellow;
             defaultSettings.Add(PowerStatus);
             

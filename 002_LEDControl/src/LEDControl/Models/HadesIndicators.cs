@@ -1,7 +1,7 @@
 using Infrastructure.Interfaces;
 using Infrastructure.Models;
 using LEDControl.Interfaces;
-using Microsoft.Practices.Unity;
+using Unity;
 using WMISettings.Interfaces;
 
 namespace LEDControl.Models
@@ -42,14 +42,14 @@ namespace LEDControl.Models
         /// </summary>
         public void SetLED(WMI_LED_TYPE LED)
         {
-            CPUUsage.Initialize(LED, WMI_LED_COLOR_TYPE.STANDARD, false);
-            Disable.Initialize(LED, WMI_LED_COLOR_TYPE.STANDARD, false);
-            EthernetActivity.Initialize(LED, WMI_LED_COLOR_TYPE.STANDARD, false);
-            HDDActivity.Initialize(LED, WMI_LED_COLOR_TYPE.STANDARD, false);
-            PowerLimit.Initialize(LED, WMI_LED_COLOR_TYPE.STANDARD, false);
-            PowerState.Initialize(LED, WMI_LED_COLOR_TYPE.STANDARD, false);
-            Unknown.Initialize(LED, WMI_LED_COLOR_TYPE.STANDARD, false);
-            WiFiActivity.Initialize(LED, WMI_LED_COLOR_TYPE.STANDARD, false);
+            CPUUsage.Initialize(LED, WMI_LED_COLOR_TYPE.RGB, false);
+            Disable.Initialize(LED, WMI_LED_COLOR_TYPE.RGB, false);
+            EthernetActivity.Initialize(LED, WMI_LED_COLOR_TYPE.RGB, false);
+            HDDActivity.Initialize(LED, WMI_LED_COLOR_TYPE.RGB, false);
+            PowerLimit.Initialize(LED, WMI_LED_COLOR_TYPE.RGB, false);
+            PowerState.Initialize(LED, WMI_LED_COLOR_TYPE.RGB, false);
+            Unknown.Initialize(LED, WMI_LED_COLOR_TYPE.RGB, false);
+            WiFiActivity.Initialize(LED, WMI_LED_COLOR_TYPE.RGB, false);
         }
     }
 }

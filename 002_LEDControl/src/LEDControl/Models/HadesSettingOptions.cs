@@ -5,7 +5,7 @@ using Prism.Logging;
 using LEDControl.Interfaces;
 using Infrastructure.Events;
 using Infrastructure.Models;
-using Microsoft.Practices.Unity;
+using Unity;
 using System;
 using System.Windows.Media;
 using Infrastructure.Interfaces;
@@ -98,8 +98,8 @@ namespace LEDControl.Models
             _container = container;
             _events = events;
             _logger = logger;
-            // SX is the state that UpdateColor treats as "colour every indicator kind".
-            SelectedPowerState = POWER_STATE.SX;  
+            // default(POWER_STATE) is the state that UpdateColor treats as "colour every indicator kind".
+            SelectedPowerState = default(POWER_STATE);  
 
             _events.GetEvent<NewLEDSelectedEvent>().Subscribe(NewLEDSelected);
             _events.GetEvent<ChangeIndicatorEvent>().Subscribe(UpdateIndicator);
@@ -158,7 +158,7 @@ namespace LEDControl.Models
             
             // A disabled LED's colour is not copied into the other kinds. For any other indicator,
             // every kind starts with the current colour.
-            if(_selectedIndicator != WMI_LED_INDICATOR_OPTION.DISBALE)
+            if(_selectedIndicator != WMI_LED_INDICATOR_OPTION.DISABLE)
             {
                 // GetCurrentSetting returns null for an indicator value outside its switch.
                 Color CurrentColor = GetCurrentSetting().Color;
@@ -187,17 +187,17 @@ namespace LEDControl.Models
             EthernetActivity.Color = NewColor;
             HDDActivity.Color = NewColor;
             PowerLimit.Color = NewColor;
-            PowerState.SetColor(POWER_STATE.SX, NewColor);
+            PowerState.SetColor(default(POWER_STATE), NewColor);
             WiFiActivity.Color = NewColor;
         }
 
         /// <summary>
-        /// Only a power-state indicator with a state other than SX colours that single state.
-        /// Otherwise every kind gets the colour, with PowerState taking it on its SX slot.
+        /// Only a power-state indicator with a state other than default(POWER_STATE) colours that single state.
+        /// Otherwise every kind gets the colour, with PowerState taking it on its default(POWER_STATE) slot.
         /// </summary>
         public void UpdateColor(Color NewColor)
         {
-            if (_selectedIndicator == WMI_LED_INDICATOR_OPTION.POWER_STATE && SelectedPowerState != POWER_STATE.SX)
+            if (_selectedIndicator == WMI_LED_INDICATOR_OPTION.POWER_STATE_INDICATOR && SelectedPowerState != default(POWER_STATE))
             {
                 PowerState.SetColor(SelectedPowerState, NewColor);
             }
@@ -238,21 +238,21 @@ namespace LEDControl.Models
         {
             switch(_selectedIndicator)
             {
-                case WMI_LED_INDICATOR_OPTION.CPU_USAGE:
+                case WMI_LED_INDICATOR_OPTION.SOFTWARE_INDICATOR_CPU:
                     return CPUUsage;
-                case WMI_LED_INDICATOR_OPTION.ETHERNET_ACTIVITY:
+                case WMI_LED_INDICATOR_OPTION.ETHERNET_INDICATOR:
                     return EthernetActivity;
-                case WMI_LED_INDICATOR_OPTION.HDD_ACTIVITY:
+                case WMI_LED_INDICATOR_OPTION.HDD_ACTIVITY_INDICATOR:
                     return HDDActivity;
-                case WMI_LED_INDICATOR_OPTION.POWER_LIMIT:
+                case WMI_LED_INDICATOR_OPTION.POWER_LIMIT_INDICATOR:
                     return PowerLimit;
-                case WMI_LED_INDICATOR_OPTION.POWER_STATE:
+                case WMI_LED_INDICATOR_OPTION.POWER_STATE_INDICATOR:
                     return PowerState;
-                case WMI_LED_INDICATOR_OPTION.WIRELESS_ACTIVITY:
+                case WMI_LED_INDICATOR_OPTION.WIFI_INDICATOR:
                     return WiFiActivity;
-                case WMI_LED_INDICATOR_OPTION.DISBALE:
+                case WMI_LED_INDICATOR_OPTION.DISABLE:
                     return _disable;
-                case WMI_LED_INDICATOR_OPTION.UNKNOWN_SOFTWARE:
+                case WMI_LED_INDICATOR_OPTION.SOFTWARE_INDICATOR:
                     return _unknown;
                 default:
                     return null;

@@ -1,7 +1,7 @@
 using LEDControl.Interfaces;
 using Prism.Events;
 using Prism.Logging;
-using Microsoft.Practices.Unity;
+using Unity;
 using System.Windows.Media;
 using System;
 using Infrastructure.Models;
@@ -418,7 +418,7 @@ namespace LEDControl.ViewModels
             {
                 // UpdateSetting only hides warnings, so any light already under unknown control at
                 // startup has to be shown here.
-                if (setting.Indicator == WMI_LED_INDICATOR_OPTION.CONTROLLED_BY_UNKNOWN_SOFTWARE)
+                if (setting.Indicator == WMI_LED_INDICATOR_OPTION.SOFTWARE_INDICATOR)
                 {
                     UpdateUnknownSoftwareVisibility(setting.LED, true);
                 }
@@ -451,13 +451,13 @@ namespace LEDControl.ViewModels
                 case WMI_LED_TYPE.EYES:
                     EyesUnknown = Visible ? Visibility.Visible : Visibility.Collapsed;
                     break;
-                case WMI_LED_TYPE.FRONT_LIGHT_1:
+                case WMI_LED_TYPE.FRONT_LED1:
                     FrontLED1Unknown = Visible ? Visibility.Visible : Visibility.Collapsed;
                     break;
-                case WMI_LED_TYPE.FRONT_LIGHT_2:
+                case WMI_LED_TYPE.FRONT_LED2:
                     FrontLED2Unknown = Visible ? Visibility.Visible : Visibility.Collapsed;
                     break;
-                case WMI_LED_TYPE.FRONT_LIGHT_3:
+                case WMI_LED_TYPE.FRONT_LED3:
                     FrontLED3Unknown = Visible ? Visibility.Visible : Visibility.Collapsed;
                     break;                
             }
@@ -533,7 +533,7 @@ namespace LEDControl.ViewModels
                     EyesBrush = new SolidColorBrush(Setting.Color);
                     break;
 
-                case WMI_LED_TYPE.FRONT_LIGHT_1:
+                case WMI_LED_TYPE.FRONT_LED1:
 
                     FrontLED1 = Setting;
                     _frontLED1Indicator = Setting.Indicator;
@@ -541,7 +541,7 @@ namespace LEDControl.ViewModels
                     FrontLED1Brush = new SolidColorBrush(Setting.Color);
                     break;
 
-                case WMI_LED_TYPE.FRONT_LIGHT_2:
+                case WMI_LED_TYPE.FRONT_LED2:
 
                     FrontLED2 = Setting;
                     _frontLED2Indicator = Setting.Indicator;
@@ -549,7 +549,7 @@ namespace LEDControl.ViewModels
                     FrontLED2Brush = new SolidColorBrush(Setting.Color);
                     break;
 
-                case WMI_LED_TYPE.FRONT_LIGHT_3:
+                case WMI_LED_TYPE.FRONT_LED3:
 
                     FrontLED3 = Setting;
                     _frontLED3Indicator = Setting.Indicator;
@@ -559,7 +559,7 @@ namespace LEDControl.ViewModels
             }
 
             //hides unknown software control warning when it's no longer controlled by software
-            if (Setting != null && Setting.Indicator != WMI_LED_INDICATOR_OPTION.CONTROLLED_BY_UNKNOWN_SOFTWARE)
+            if (Setting != null && Setting.Indicator != WMI_LED_INDICATOR_OPTION.SOFTWARE_INDICATOR)
             {
                 // The warning is never shown from here, only hidden. For example, a light whose
                 // indicator changes from unknown-software control to any other option has its

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Media;
 using LEDControl.Interfaces;
-using Microsoft.Practices.Unity;
+using Unity;
 using Prism.Commands;
 using Prism.Events;
 using Prism.Logging;
@@ -140,14 +140,14 @@ namespace LEDControl.ViewModels
         /// </summary>
         private void OnEyesClick()
         {
-            _events.GetEvent<NewLEDSelectedEvent>().Publish(Infrastructure.Models.WMI_LED_TYPE.LED_ALIEN_HEAD_EYES);
+            _events.GetEvent<NewLEDSelectedEvent>().Publish(Infrastructure.Models.WMI_LED_TYPE.EYES);
         }
         /// <summary>
         /// The skull maps to the glow ring LED.
         /// </summary>
         private void OnSkullClick()
         {
-            _events.GetEvent<NewLEDSelectedEvent>().Publish(Infrastructure.Models.WMI_LED_TYPE.LED_ALIEN_HEAD_GLOWRING);
+            _events.GetEvent<NewLEDSelectedEvent>().Publish(Infrastructure.Models.WMI_LED_TYPE.SKULL);
         }
         /// <summary>
         /// Updates color of LEDs in ProductLEDsView by changing the SolidColorBrush value.
@@ -159,11 +159,11 @@ namespace LEDControl.ViewModels
             // because ProductViewModel shows them.
             switch (Setting.LED)
             {
-                case Infrastructure.Models.WMI_LED_TYPE.LED_ALIEN_HEAD_GLOWRING:
+                case Infrastructure.Models.WMI_LED_TYPE.SKULL:
                     // A new brush is created each time, so a change notification is always raised.
                     SkullColor = new SolidColorBrush(Setting.Color);
                     break;
-                case Infrastructure.Models.WMI_LED_TYPE.LED_ALIEN_HEAD_EYES:
+                case Infrastructure.Models.WMI_LED_TYPE.EYES:
                     EyesColor = new SolidColorBrush(Setting.Color);
                     break;
             }

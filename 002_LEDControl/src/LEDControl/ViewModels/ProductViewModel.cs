@@ -8,7 +8,7 @@ using System.Windows.Media.Imaging;
 using System.Windows;
 using System.Collections.Generic;
 using LEDControl.Interfaces;
-using Microsoft.Practices.Unity;
+using Unity;
 using Infrastructure.Events;
 using Infrastructure.Interfaces;
 
@@ -302,28 +302,28 @@ namespace LEDControl.ViewModels
         {
             // Only announces which LED was picked. This view model's colours change only when an
             // UpdateSettingEvent comes back.
-            _events.GetEvent<NewLEDSelectedEvent>().Publish(Infrastructure.Models.WMI_LED_TYPE.LED_FRONT_LED1_RGB);
+            _events.GetEvent<NewLEDSelectedEvent>().Publish(Infrastructure.Models.WMI_LED_TYPE.FRONT_LED1);
         }
         /// <summary>
         /// Handles front led 2 click.
         /// </summary>
         private void OnFrontLED2Click()
         {
-            _events.GetEvent<NewLEDSelectedEvent>().Publish(Infrastructure.Models.WMI_LED_TYPE.LED_FRONT_LED2_RGB);
+            _events.GetEvent<NewLEDSelectedEvent>().Publish(Infrastructure.Models.WMI_LED_TYPE.FRONT_LED2);
         }
         /// <summary>
         /// Handles front led 3 click.
         /// </summary>
         private void OnFrontLED3Click()
         {
-            _events.GetEvent<NewLEDSelectedEvent>().Publish(Infrastructure.Models.WMI_LED_TYPE.LED_FRONT_LED3_RGB);
+            _events.GetEvent<NewLEDSelectedEvent>().Publish(Infrastructure.Models.WMI_LED_TYPE.FRONT_LED3);
         }
         /// <summary>
         /// Changes color picker on power button click.
         /// </summary>
         private void OnPowerButtonClick()
         {
-            _events.GetEvent<NewLEDSelectedEvent>().Publish(Infrastructure.Models.WMI_LED_TYPE.LED_POWER);
+            _events.GetEvent<NewLEDSelectedEvent>().Publish(Infrastructure.Models.WMI_LED_TYPE.POWER_BUTTON);
         }
         /// <summary>
         /// Updates color of LEDs in ProductView by changing the SolidColorBrush value.
@@ -335,18 +335,18 @@ namespace LEDControl.ViewModels
             // ProductLEDsViewModel and are ignored.
             switch(Setting.LED)
             {
-                case Infrastructure.Models.WMI_LED_TYPE.LED_POWER:
+                case Infrastructure.Models.WMI_LED_TYPE.POWER_BUTTON:
                     // A new brush is created every time, so SetProperty always sees a different
                     // reference and raises a change, even for the same colour.
                     PowerButtonColor = new SolidColorBrush(Setting.Color);
                     break;
-                case Infrastructure.Models.WMI_LED_TYPE.LED_FRONT_LED1_RGB:
+                case Infrastructure.Models.WMI_LED_TYPE.FRONT_LED1:
                     FrontLED1Color = new SolidColorBrush(Setting.Color);
                     break;
-                case Infrastructure.Models.WMI_LED_TYPE.LED_FRONT_LED2_RGB:
+                case Infrastructure.Models.WMI_LED_TYPE.FRONT_LED2:
                     FrontLED2Color = new SolidColorBrush(Setting.Color);
                     break;
-                case Infrastructure.Models.WMI_LED_TYPE.LED_FRONT_LED3_RGB:
+                case Infrastructure.Models.WMI_LED_TYPE.FRONT_LED3:
                     FrontLED3Color = new SolidColorBrush(Setting.Color);
                     break;
             }

@@ -1,6 +1,6 @@
 using System.Xml.Serialization;
 using LEDProfiles.Models.XML;
-using Microsoft.Practices.Unity;
+using Unity;
 using Infrastructure.Models;
 using WMISettings.Interfaces;
 
@@ -34,7 +34,7 @@ namespace LEDProfiles.Models.XML
 
             // The colour is written only for a custom colour option; otherwise the element is
             // omitted and stays null on reading.
-            this.Color = this.ColorOption == COLOR_OPTION.CUSTOM_COLOR ? new ColorXML(cpu.Color) : null;
+            this.Color = this.ColorOption == COLOR_OPTION.SINGLE_COLOR ? new ColorXML(cpu.Color) : null;
         }
 
         /// <summary>

@@ -1,6 +1,6 @@
 using System.Xml.Serialization;
 using LEDProfiles.Models.XML;
-using Microsoft.Practices.Unity;
+using Unity;
 using WMISettings.Interfaces;
 
 namespace LEDProfiles.Models.XML

@@ -1,5 +1,5 @@
 using System.Xml.Serialization;
-using Microsoft.Practices.Unity;
+using Unity;
 using WMISettings.Interfaces;
 using Infrastructure.Models;
 

@@ -2,7 +2,7 @@ using System.Xml.Serialization;
 using LEDProfiles.Models.XML;
 using WMISettings.Interfaces;
 using Infrastructure.Models;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace LEDProfiles.Models.XML
 {
@@ -37,7 +37,7 @@ namespace LEDProfiles.Models.XML
 
             // Only a custom colour option stores a colour; other options save no Color element and
             // reading keeps the setting's own colour.
-            this.Color = (this.ColorOption == COLOR_OPTION.CUSTOM_COLOR) ? new ColorXML(power.Color) : null;
+            this.Color = (this.ColorOption == COLOR_OPTION.SINGLE_COLOR) ? new ColorXML(power.Color) : null;
         }
 
         /// <summary>

@@ -33,7 +33,7 @@ namespace LEDProfiles.Models.XML
 
             // Frequency is stored only for blinking behaviour; otherwise it stays 0 and 0 is what
             // is read back.
-            if(this.Behavior != BLINKING_BEHAVIOR.NO_BLINKING)
+            if(this.Behavior != BLINKING_BEHAVIOR.SOLID)
             {
                 this.Frequency = state.Frequency;
             }

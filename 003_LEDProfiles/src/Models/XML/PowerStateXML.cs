@@ -1,7 +1,7 @@
 using System.Xml.Serialization;
 using WMISettings.Interfaces;
 using Infrastructure.Models;
-using Microsoft.Practices.Unity;
+using Unity;
 using System.Collections.Generic;
 using WMISettings.Models.Indicators;
 

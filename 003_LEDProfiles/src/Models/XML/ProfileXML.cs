@@ -1,5 +1,5 @@
 using Infrastructure.Interfaces;
-using Microsoft.Practices.Unity;
+using Unity;
 using System;
 using System.Collections.Generic;
 using System.Xml;
@@ -71,17 +71,17 @@ namespace LEDProfiles.Models.XML
             {
                 case Infrastructure.Models.WMI_LED_INDICATOR_OPTION.DISABLE:
                     return new DisableXML((IDisable)setting);
-                case Infrastructure.Models.WMI_LED_INDICATOR_OPTION.ETHERNET_ACTIVITY:
+                case Infrastructure.Models.WMI_LED_INDICATOR_OPTION.ETHERNET_INDICATOR:
                     return new EthernetActivityXML((IEthernetActivity)setting);
-                case Infrastructure.Models.WMI_LED_INDICATOR_OPTION.HDD_ACTIVITY:
+                case Infrastructure.Models.WMI_LED_INDICATOR_OPTION.HDD_ACTIVITY_INDICATOR:
                     return new HDDActivityXML((IHDDActivity)setting);
-                case Infrastructure.Models.WMI_LED_INDICATOR_OPTION.POWER_LIMIT:
+                case Infrastructure.Models.WMI_LED_INDICATOR_OPTION.POWER_LIMIT_INDICATOR:
                     return new PowerLimitXML((IPowerLimit)setting);
-                case Infrastructure.Models.WMI_LED_INDICATOR_OPTION.POWER_STATE:
+                case Infrastructure.Models.WMI_LED_INDICATOR_OPTION.POWER_STATE_INDICATOR:
                     return new PowerStateXML((IPowerState)setting);
-                case Infrastructure.Models.WMI_LED_INDICATOR_OPTION.CPU_USAGE:
+                case Infrastructure.Models.WMI_LED_INDICATOR_OPTION.SOFTWARE_INDICATOR_CPU:
                     return new CPUUsageXML((ICPUUsage)setting);
-                case Infrastructure.Models.WMI_LED_INDICATOR_OPTION.WIFI_ACTIVITY:
+                case Infrastructure.Models.WMI_LED_INDICATOR_OPTION.WIFI_INDICATOR:
                     return new WiFiActivityXML((IWiFiActivity)setting);
                 default:
                     return null;

@@ -1,5 +1,5 @@
 using System.Xml.Serialization;
-using Microsoft.Practices.Unity;
+using Unity;
 using Infrastructure.Models;
 using Prism.Logging;
 

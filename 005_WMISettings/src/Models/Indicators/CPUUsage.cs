@@ -2,7 +2,7 @@ using Infrastructure.Events;
 using Infrastructure.Interfaces;
 using Infrastructure.Models;
 using Infrastructure.Service;
-using Microsoft.Practices.Unity;
+using Unity;
 using Prism.Events;
 using Prism.Logging;
 using Prism.Mvvm;
@@ -22,13 +22,13 @@ namespace WMISettings.Models.Indicators
         private ILoggerFacade _logger;
         private IWMIWrapper _wmi;
 
-        private WMI_LED_TYPE _led = WMI_LED_TYPE.LED_NONE;
-        private WMI_LED_COLOR_TYPE _colorType = WMI_LED_COLOR_TYPE.COLOR_DISABLED;
-        private WMI_LED_INDICATOR_OPTION _indicator = WMI_LED_INDICATOR_OPTION.INDICATOR_CPU_USAGE;
+        private WMI_LED_TYPE _led = WMI_LED_TYPE.ERROR;
+        private WMI_LED_COLOR_TYPE _colorType = WMI_LED_COLOR_TYPE.ERROR;
+        private WMI_LED_INDICATOR_OPTION _indicator = WMI_LED_INDICATOR_OPTION.SOFTWARE_INDICATOR_CPU;
 
         private bool _applySetting = false;
         private Color _color = Colors.Transparent;
-        private COLOR_OPTION _colorOption = COLOR_OPTION.OPTION_COLOR_CHANGE;
+        private COLOR_OPTION _colorOption = COLOR_OPTION.GREEN_RED;
 
         public WMI_LED_TYPE LED
         {
@@ -85,7 +85,7 @@ namespace WMISettings.Models.Indicators
             {
                 // Colour-change mode has no single colour, so the picker shows blue and the stored
                 // _color is kept.
-                if (_colorOption == COLOR_OPTION.OPTION_COLOR_CHANGE)
+                if (_colorOption == COLOR_OPTION.GREEN_RED)
                 {
                     // If color change is enabled, then display blue in the control picker in the ui.
                     return Colors.Blue;
@@ -180,8 +180,8 @@ namespace WMISettings.Models.Indicators
 
             // A colour is sent only in static mode; in colour-change mode it is null and
             // greenToRed is true.
-            Color? color = _colorOption == COLOR_OPTION.OPTION_STATIC ? _color : (Color?)null;
-            bool greenToRed = _colorOption == COLOR_OPTION.OPTION_COLOR_CHANGE;
+            Color? color = _colorOption == COLOR_OPTION.SINGLE_COLOR ? _color : (Color?)null;
+            bool greenToRed = _colorOption == COLOR_OPTION.GREEN_RED;
 
             var setting = new LEDSetting(_led, _indicator, greenToRed, color);
             _wmi.UpdateSoftwareControlSetting(setting);
@@ -193,13 +193,13 @@ namespace WMISettings.Models.Indicators
             LEDSetting setting = _wmi.GetSoftwareControlSetting(_led);
             if (setting.GreenToRed)
             {
-                _colorOption = COLOR_OPTION.OPTION_COLOR_CHANGE;
+                _colorOption = COLOR_OPTION.GREEN_RED;
                 // Blue matches what the Color getter shows in colour-change mode.
                 _color = Colors.Blue;
             }
             else
             {
-                _colorOption = COLOR_OPTION.OPTION_STATIC;
+                _colorOption = COLOR_OPTION.SINGLE_COLOR;
                 _color = setting.Color;
             }
         }

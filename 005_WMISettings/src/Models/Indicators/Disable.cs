@@ -1,7 +1,7 @@
 using Infrastructure.Events;
 using Infrastructure.Interfaces;
 using Infrastructure.Models;
-using Microsoft.Practices.Unity;
+using Unity;
 using Prism.Events;
 using Prism.Logging;
 using Prism.Mvvm;
@@ -20,9 +20,9 @@ namespace WMISettings.Models.Indicators
         private ILoggerFacade _logger;
         private IWMIWrapper _wmi;
 
-        private WMI_LED_TYPE _led = WMI_LED_TYPE.LED_NONE;
-        private WMI_LED_COLOR_TYPE _colorType = WMI_LED_COLOR_TYPE.COLOR_DISABLED;
-        private WMI_LED_INDICATOR_OPTION _indicator = WMI_LED_INDICATOR_OPTION.INDICATOR_DISABLE;
+        private WMI_LED_TYPE _led = WMI_LED_TYPE.ERROR;
+        private WMI_LED_COLOR_TYPE _colorType = WMI_LED_COLOR_TYPE.ERROR;
+        private WMI_LED_INDICATOR_OPTION _indicator = WMI_LED_INDICATOR_OPTION.DISABLE;
 
         private bool _applySetting = false;
 
@@ -39,7 +39,7 @@ namespace WMISettings.Models.Indicators
         public COLOR_OPTION ColorOption
         {
             // Reported as disabled so the UI shows no colour choice.
-            get { return COLOR_OPTION.OPTION_DISABLED; }
+            get { return COLOR_OPTION.DISABLE; }
         }
 
         public WMI_LED_INDICATOR_OPTION Indicator

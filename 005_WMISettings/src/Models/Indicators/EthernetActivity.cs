@@ -1,7 +1,7 @@
 using Infrastructure.Events;
 using Infrastructure.Interfaces;
 using Infrastructure.Models;
-using Microsoft.Practices.Unity;
+using Unity;
 using Prism.Events;
 using Prism.Logging;
 using Prism.Mvvm;
@@ -22,13 +22,13 @@ namespace WMISettings.Models.Indicators
         private ILoggerFacade _logger;
         private IWMIWrapper _wmi;
 
-        private WMI_LED_TYPE _led = WMI_LED_TYPE.LED_NONE;
-        private WMI_LED_COLOR_TYPE _colorType = WMI_LED_COLOR_TYPE.COLOR_DISABLED;
-        private WMI_LED_INDICATOR_OPTION _indicator = WMI_LED_INDICATOR_OPTION.INDICATOR_ETHERNET;
+        private WMI_LED_TYPE _led = WMI_LED_TYPE.ERROR;
+        private WMI_LED_COLOR_TYPE _colorType = WMI_LED_COLOR_TYPE.ERROR;
+        private WMI_LED_INDICATOR_OPTION _indicator = WMI_LED_INDICATOR_OPTION.ETHERNET_INDICATOR;
 
         private bool _applySetting = false;
         private Color _color = Colors.Blue;
-        private ETHERNET_OPTION _ethernetOption = ETHERNET_OPTION.OPTION_TX_RX;
+        private ETHERNET_OPTION _ethernetOption = ETHERNET_OPTION.LAN1_LAN2;
 
         public WMI_LED_TYPE LED
         {
@@ -42,7 +42,7 @@ namespace WMISettings.Models.Indicators
 
         public COLOR_OPTION ColorOption
         {
-            get { return COLOR_OPTION.OPTION_STATIC; }
+            get { return COLOR_OPTION.SINGLE_COLOR; }
         }
 
         public WMI_LED_INDICATOR_OPTION Indicator
@@ -168,7 +168,7 @@ namespace WMISettings.Models.Indicators
 
             var option = _wmi.GetIndicatorControlItem(_led, _indicator, WMIEthernetControlItems.TYPE);
             // When no option is stored, this falls back to transmit-and-receive.
-            _ethernetOption = (ETHERNET_OPTION)(option.HasValue ? option.Value : (int)ETHERNET_OPTION.OPTION_TX_RX);
+            _ethernetOption = (ETHERNET_OPTION)(option.HasValue ? option.Value : (int)ETHERNET_OPTION.LAN1_LAN2);
         }
 
         private void SetWMIEthernetOption()

@@ -10,12 +10,12 @@ using WMISettings.Models.ControlItems;
 using Infrastructure.Models;
 using System.Windows.Media;
 using Infrastructure.Interfaces;
-using Microsoft.Practices.Unity;
+using Unity;
 using Prism.Logging;
 using Infrastructure.Events;
 using Prism.Events;
 using System.ServiceModel;
-using Infrastructure.Services;
+using Infrastructure.Service;
 using System.ServiceProcess;
 
 #endregion
@@ -68,7 +68,7 @@ namespace WMISettings.Models.Indicators
         {
             get
             {
-                return COLOR_OPTION.ON;
+                return COLOR_OPTION.SINGLE_COLOR;
             }
         }
 
@@ -163,12 +163,12 @@ namespace WMISettings.Models.Indicators
             _logger = logger;
 
             // set default property values
-            _indicator = WMI_LED_INDICATOR_OPTION.HDD_ACTIVITY;
+            _indicator = WMI_LED_INDICATOR_OPTION.HDD_ACTIVITY_INDICATOR;
             // These are placeholders until Initialize supplies the real LED and colour type.
-            _led = WMI_LED_TYPE.BATTERY;
+            _led = WMI_LED_TYPE.ERROR;
             _colorType = WMI_LED_COLOR_TYPE.RGB;
             _color = Colors.Blue;
-            _behavior = BASIC_BEHAVIOR.ON;
+            _behavior = BASIC_BEHAVIOR.OFF_TO_ON;
             _applySetting = false;
             _aggregator = aggregator;
 
@@ -292,7 +292,7 @@ namespace WMISettings.Models.Indicators
                                                               WMIHDDControlItems.BEHAVIOR);
                 // A missing value is treated as ON. The byte is cast to the enum without a range
                 // check.
-                _behavior = (BASIC_BEHAVIOR)(wmiBehavior.HasValue ? wmiBehavior.Value : (Byte)BASIC_BEHAVIOR.ON);
+                _behavior = (BASIC_BEHAVIOR)(wmiBehavior.HasValue ? wmiBehavior.Value : (Byte)BASIC_BEHAVIOR.OFF_TO_ON);
             }
             catch (Exception e)
             {

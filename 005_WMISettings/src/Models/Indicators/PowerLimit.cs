@@ -11,12 +11,12 @@ using WMISettings.Models.ControlItems;
 using Infrastructure.Models;
 using System.Windows.Media;
 using Infrastructure.Interfaces;
-using Microsoft.Practices.Unity;
+using Unity;
 using Infrastructure.Events;
 using Prism.Logging;
 using Prism.Events;
 using System.ServiceModel;
-using Infrastructure.Services;
+using Infrastructure.Service;
 using System.ServiceProcess;
 
 #endregion
@@ -80,7 +80,7 @@ namespace WMISettings.Models.Indicators
                 if (_applySetting)
                 {
                     SetWMIColorOption();
-                    if (_colorOption == COLOR_OPTION.ON)
+                    if (_colorOption == COLOR_OPTION.SINGLE_COLOR)
                     {
                         SetWMIColor();
                     }
@@ -138,7 +138,7 @@ namespace WMISettings.Models.Indicators
             {
                 // While OFF, green is reported but _color is kept, so switching back to ON
                 // restores the earlier colour.
-                if (_colorOption != COLOR_OPTION.OFF)
+                if (_colorOption != COLOR_OPTION.GREEN_RED)
                 {
                     return _color;
                 }
@@ -166,12 +166,12 @@ namespace WMISettings.Models.Indicators
             _logger = logger;
 
             // set default property values
-            _indicator = WMI_LED_INDICATOR_OPTION.POWER_LIMIT;
-            _led = WMI_LED_TYPE.BATTERY;
+            _indicator = WMI_LED_INDICATOR_OPTION.POWER_LIMIT_INDICATOR;
+            _led = WMI_LED_TYPE.ERROR;
             _colorType = WMI_LED_COLOR_TYPE.RGB;
             // Starts OFF with a transparent colour until Initialize reads the firmware values.
             _color = Colors.Transparent;
-            _colorOption = COLOR_OPTION.OFF;
+            _colorOption = COLOR_OPTION.GREEN_RED;
             _applySetting = false;
             _aggregator = aggregator;
 
@@ -241,7 +241,7 @@ namespace WMISettings.Models.Indicators
                                                               _indicator,
                                                               WMIPowerLimitControlItems.INDICATION);
                 // A missing indication value is treated as OFF.
-                _colorOption = (COLOR_OPTION)(wmiIndication.HasValue ? wmiIndication.Value : (Byte)COLOR_OPTION.OFF);
+                _colorOption = (COLOR_OPTION)(wmiIndication.HasValue ? wmiIndication.Value : (Byte)COLOR_OPTION.GREEN_RED);
             }
             catch (Exception e)
             {
@@ -273,7 +273,7 @@ namespace WMISettings.Models.Indicators
             // While OFF, colour changes stay local and are sent once the option is set to ON. Any
             // option value other than OFF passes this check, while the ColorOption setter calls
             // this only for ON.
-            if (ColorOption == COLOR_OPTION.OFF)
+            if (ColorOption == COLOR_OPTION.GREEN_RED)
             {
                 return;
             }

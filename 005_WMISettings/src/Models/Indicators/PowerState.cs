@@ -12,12 +12,12 @@ using WMISettings.Models.ControlItems;
 using System.Windows.Media;
 using Infrastructure.Models;
 using Infrastructure.Interfaces;
-using Microsoft.Practices.Unity;
+using Unity;
 using Infrastructure.Events;
 using Prism.Logging;
 using Prism.Events;
 using System.ServiceModel;
-using Infrastructure.Services;
+using Infrastructure.Service;
 using System.ServiceProcess;
 
 #endregion
@@ -73,7 +73,7 @@ namespace WMISettings.Models.Indicators
         {
             get
             {
-                return COLOR_OPTION.ON;
+                return COLOR_OPTION.SINGLE_COLOR;
             }
         }
 
@@ -164,14 +164,14 @@ namespace WMISettings.Models.Indicators
             _logger = logger;
 
             // set default property values
-            _indicator = WMI_LED_INDICATOR_OPTION.NONE;
-            _led = WMI_LED_TYPE.BATTERY;
+            _indicator = WMI_LED_INDICATOR_OPTION.POWER_STATE_INDICATOR;
+            _led = WMI_LED_TYPE.ERROR;
             _colorType = WMI_LED_COLOR_TYPE.RGB;
             _applySetting = false;
             _states = new List<PowerStateSetting>();
             // Default: S0 steady blue, and S3 blinking blue at frequency 1.
-            _states.Add(new PowerStateSetting(POWER_STATE.S0, Colors.Blue, BLINKING_BEHAVIOR.ON, 1));
-            _states.Add(new PowerStateSetting(POWER_STATE.S3, Colors.Blue, BLINKING_BEHAVIOR.BLINK, 1));
+            _states.Add(new PowerStateSetting(POWER_STATE.S0, Colors.Blue, BLINKING_BEHAVIOR.SOLID, 1));
+            _states.Add(new PowerStateSetting(POWER_STATE.S3, Colors.Blue, BLINKING_BEHAVIOR.BREATHING, 1));
             _aggregator = aggregator;
 
             try
@@ -238,7 +238,7 @@ namespace WMISettings.Models.Indicators
             Byte colorControlItemGreen = 0;
             Byte colorControlItemBlue = 0;
 
-            // READY and S5 have control items here, but only S0 and S3 are queried. The WMI
+            // READY_MODE and S5 have control items here, but only S0 and S3 are queried. The WMI
             // setters handle only S0 and S3.
             switch (State)
             {
@@ -256,7 +256,7 @@ namespace WMISettings.Models.Indicators
                     colorControlItemGreen = WMIPowerStateControlItems.S3_GREEN;
                     colorControlItemBlue = WMIPowerStateControlItems.S3_BLUE;
                     break;
-                case POWER_STATE.READY:
+                case POWER_STATE.READY_MODE:
                     behaviorControlItem = WMIPowerStateControlItems.READY_MODE_BEHAVIOR;
                     frequencyControlItem = WMIPowerStateControlItems.READY_MODE_FREQUENCY;
                     colorControlItemRed = WMIPowerStateControlItems.READY_MODE_COLOR_RED;
@@ -283,7 +283,7 @@ namespace WMISettings.Models.Indicators
                                                              _indicator,
                                                              behaviorControlItem);
             // A missing behaviour byte is treated as ON.
-            state = (BLINKING_BEHAVIOR)(wmiBehavior.HasValue ? wmiBehavior.Value : (Byte)BLINKING_BEHAVIOR.ON);
+            state = (BLINKING_BEHAVIOR)(wmiBehavior.HasValue ? wmiBehavior.Value : (Byte)BLINKING_BEHAVIOR.SOLID);
             var wmiFrequency = _wmi.GetIndicatorControlItem(_led,
                                                             _indicator,
                                                             frequencyControlItem);
@@ -500,7 +500,7 @@ namespace WMISettings.Models.Indicators
 
             // For an absent state: ON here, -1 for frequency, Transparent for colour. SetColor
             // returns false.
-            return BLINKING_BEHAVIOR.ON;
+            return BLINKING_BEHAVIOR.SOLID;
         }
 
         public void SetFrequency(POWER_STATE state, Double frequency)

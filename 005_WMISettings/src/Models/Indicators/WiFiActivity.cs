@@ -1,7 +1,7 @@
 using Infrastructure.Events;
 using Infrastructure.Interfaces;
 using Infrastructure.Models;
-using Microsoft.Practices.Unity;
+using Unity;
 using Prism.Events;
 using Prism.Logging;
 using Prism.Mvvm;
@@ -37,7 +37,7 @@ namespace WMISettings.Models.Indicators
         }
         public COLOR_OPTION ColorOption
         {
-            get { return COLOR_OPTION.OPTION_COLOR; }
+            get { return COLOR_OPTION.SINGLE_COLOR; }
         }
         public WMI_LED_INDICATOR_OPTION Indicator
         {
@@ -89,9 +89,9 @@ namespace WMISettings.Models.Indicators
         public WiFiActivity(IEventAggregator aggregator, IUnityContainer container, ILoggerFacade logger)
         {
             _logger = logger;
-            _indicator = WMI_LED_INDICATOR_OPTION.E_WMI_LED_INDICATOR_WIFI_ACTIVITY;
-            _led = WMI_LED_TYPE.E_WMI_LED_POWER_AND_SUSPEND_AND_ACTIVITY;
-            _colorType = WMI_LED_COLOR_TYPE.E_WMI_LED_FULL_COLOR_TYPE;
+            _indicator = WMI_LED_INDICATOR_OPTION.WIFI_INDICATOR;
+            _led = WMI_LED_TYPE.POWER_BUTTON;
+            _colorType = WMI_LED_COLOR_TYPE.RGB;
             _color = Colors.Blue;
             _applySetting = false;
             _aggregator = aggregator;

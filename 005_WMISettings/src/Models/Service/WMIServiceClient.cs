@@ -3,7 +3,7 @@ using Infrastructure.Events;
 using Infrastructure.Models;
 using Infrastructure.Models.Service;
 using Infrastructure.Service;
-using Microsoft.Practices.Unity;
+using Unity;
 using Prism.Events;
 using Prism.Logging;
 using System;
@@ -13,7 +13,6 @@ using System.ServiceModel.Channels;
 using System.ServiceProcess;
 using System.Threading.Tasks;
 using System.Windows.Media;
-using WMISettings.Interfaces.Service;
 
 namespace WMISettings.Models.Service
 {

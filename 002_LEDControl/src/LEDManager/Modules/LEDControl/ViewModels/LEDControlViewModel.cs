@@ -1,6 +1,6 @@
 using Prism.Mvvm;
 using LEDControl.Interfaces;
-using Microsoft.Practices.Unity;
+using Unity;
 using Prism.Events;
 using Infrastructure.Events;
 using System.Windows.Media;
@@ -221,19 +221,19 @@ namespace LEDManager.Modules.LEDControl.ViewModels
             // their current state. Indicators not listed here are ignored.
             switch (indicator)
             {
-                case Infrastructure.Models.WMI_LED_INDICATOR_OPTION.ETHERNET:
+                case Infrastructure.Models.WMI_LED_INDICATOR_OPTION.ETHERNET_INDICATOR:
                     EthernetColorPicker?.SetColor(SettingOptions.EthernetActivity.Color);
                     break;
-                case Infrastructure.Models.WMI_LED_INDICATOR_OPTION.HDD:
+                case Infrastructure.Models.WMI_LED_INDICATOR_OPTION.HDD_ACTIVITY_INDICATOR:
                     HDDColorPicker?.SetColor(SettingOptions.HDDActivity.Color);
                     break;
-                case Infrastructure.Models.WMI_LED_INDICATOR_OPTION.POWER_LIMIT:
+                case Infrastructure.Models.WMI_LED_INDICATOR_OPTION.POWER_LIMIT_INDICATOR:
                     PowerLimitColorPicker?.SetColor(SettingOptions.PowerLimit.Color);
                     break;
-                case Infrastructure.Models.WMI_LED_INDICATOR_OPTION.WIFI:
+                case Infrastructure.Models.WMI_LED_INDICATOR_OPTION.WIFI_INDICATOR:
                     WiFiColorPicker?.SetColor(SettingOptions.WiFiActivity.Color);
                     break;
-                case Infrastructure.Models.WMI_LED_INDICATOR_OPTION.CPU:
+                case Infrastructure.Models.WMI_LED_INDICATOR_OPTION.SOFTWARE_INDICATOR_CPU:
                     CPUColorPicker?.SetColor(SettingOptions.CPUUsage.Color);
                     break;
                 default:

@@ -1,7 +1,7 @@
 using LEDControl.Interfaces;
 using Prism.Mvvm;
 using System;
-using Microsoft.Practices.Unity;
+using Unity;
 using Prism.Events;
 using Prism.Commands;
 using System.Windows.Media;
@@ -157,7 +157,7 @@ namespace LEDManager.Modules.LEDControl.ViewModels
             {
                 // Only the S0 picker is resynced here. Every other indicator leaves this view
                 // model untouched.
-                case Infrastructure.Models.WMI_LED_INDICATOR_OPTION.POWER_STATE:
+                case Infrastructure.Models.WMI_LED_INDICATOR_OPTION.POWER_STATE_INDICATOR:
                     S0ColorPicker.SetColor(SettingOptions.PowerState.GetColor(POWER_STATE.S0));
                     break;
                 default:
