@@ -343,6 +343,7 @@ namespace LEDControl.Models
 
                 // An offset is used to help line up cursor on color ring.
                 ColorPickerLeftPosition = Mouse.GetPosition(c).X - 3;
+                ColorPickerTopPosition = Mouse.GetPosition(c).Y - 3;
                 SelectorVisibility = Visibility.Visible;
 
                 // Bytes are read in blue, green, red order, and alpha is forced to 255.

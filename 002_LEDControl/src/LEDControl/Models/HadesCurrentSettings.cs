@@ -1,5 +1,6 @@
 using Infrastructure.Events;
 using Infrastructure.Interfaces;
+using Infrastructure.Models;
 using LEDControl.Interfaces;
 using Unity;
 using Microsoft.Win32;
