@@ -58,6 +58,8 @@ namespace LEDTrayApp
             _notifyIcon.Visible = true;
 
             _folderName = Path.Combine(Infrastructure.Models.AppPathData.GetAppFolder(), Infrastructure.Models.AppPathData.ProfilesFolderName);
+            // The main program may not have made the folder yet; listing and watching it need it.
+            Directory.CreateDirectory(_folderName);
 
             // contex menu
             CreateContextMenu();
