@@ -41,6 +41,7 @@ namespace LEDControl.Models
             _previousSettings = null;
 
             _events.GetEvent<DisableAllEvent>().Subscribe(RevertDisableAll);
+            _events.GetEvent<ResetDefaults>().Subscribe(ResetToDefaults);
             _events.GetEvent<UpdateSettingEvent>().Subscribe(UpdateSetting);
 
             // If the wrapper fails to resolve, the error is logged and _wmiWrapper stays null. The
@@ -132,6 +133,18 @@ namespace LEDControl.Models
             }
 
             _events.GetEvent<UpdateAllSettingsEvent>().Publish();
+        }
+
+        /// <summary>
+        /// Applies the factory defaults, then has the firmware keep them.
+        /// </summary>
+        private void ResetToDefaults(bool Reset)
+        {
+            if (!Reset)
+                return;
+
+            UpdateAllSettings(_container.Resolve<IDefaultSettings>().GetDefaultSettings());
+            UpdateBIOSDefaults();
         }
 
         public void UpdateBIOSDefaults()
