@@ -498,7 +498,7 @@ namespace WMISettings.Models.Indicators
                 return foundState.Behavior;
             }
 
-            // For an absent state: ON here, -1 for frequency, Transparent for colour. SetColor
+            // For an absent state: SOLID here, -1 for frequency, Transparent for colour. SetColor
             // returns false.
             return BLINKING_BEHAVIOR.SOLID;
         }
