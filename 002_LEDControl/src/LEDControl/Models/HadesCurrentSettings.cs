@@ -250,7 +250,7 @@ namespace LEDControl.Models
 
             foreach (var setting in Settings)
             {
-                // Relies on enum order: any indicator valued above CPU_USAGE becomes an
+                // Relies on enum order: any indicator valued above SOFTWARE_INDICATOR_CPU becomes an
                 // IUnknownSoftware on the same LED and colour type.
                 if((int)setting.Indicator > (int)WMI_LED_INDICATOR_OPTION.SOFTWARE_INDICATOR_CPU)
                 {
