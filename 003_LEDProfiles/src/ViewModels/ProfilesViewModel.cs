@@ -65,8 +65,8 @@ namespace LEDProfiles.ViewModels
             if (!ValidName(NewProfileName))
                 return;
 
+            // The manager publishes RefreshProfilesEvent once the profile is saved.
             _manager.SaveNewProfile(NewProfileName);
-            Refresh();
         }
 
         private void OnRename()
