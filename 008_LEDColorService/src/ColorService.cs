@@ -48,15 +48,22 @@ namespace LEDColorService
             lock (_lock)
             {
                 _usage = _processor.NextValue();
-                COLOR_INTENSITY intensity = ColorUpdater.GetCurrentIntensity(_usage);
 
                 foreach (LEDSetting setting in _manager.GetAllSavedSettings() ?? new List<LEDSetting>())
                 {
-                    Color color = ColorUpdater.GetCurrentColor(setting.GreenToRed, intensity, setting.Color);
+                    Color color = CurrentColor(setting);
                     if (!_written.TryGetValue(setting.Id, out Color last) || last != color)
                         Write(setting.Id, color);
                 }
             }
+        }
+
+        /// <summary>
+        /// The colour the setting shows at the last measured processor load.
+        /// </summary>
+        private Color CurrentColor(LEDSetting setting)
+        {
+            return ColorUpdater.GetCurrentColor(setting.GreenToRed, ColorUpdater.GetCurrentIntensity(_usage), setting.Color);
         }
 
         private void Write(WMI_LED_TYPE led, Color color)
@@ -72,7 +79,7 @@ namespace LEDColorService
             lock (_lock)
             {
                 _manager.UpdateSettings(setting);
-                Color color = ColorUpdater.GetCurrentColor(setting.GreenToRed, ColorUpdater.GetCurrentIntensity(_usage), setting.Color);
+                Color color = CurrentColor(setting);
                 Write(setting.Id, color);
                 return color;
             }
