@@ -45,8 +45,8 @@ namespace LEDControl.Models
             _events.GetEvent<UpdateSettingEvent>().Subscribe(UpdateSetting);
 
             // If the wrapper fails to resolve, the error is logged and _wmiWrapper stays null. The
-            // ?. below then leaves _currentSettings null, which GetLEDSetting and UpdateSetting
-            // treat as having nothing to find.
+            // ?. below then leaves _currentSettings null, which GetLEDSetting, GetLEDIndicators and
+            // UpdateSetting treat as having nothing to find.
             try
             {
                 _wmiWrapper = _container.Resolve<IWMIWrapper>();
@@ -186,6 +186,9 @@ namespace LEDControl.Models
             indicators.SetLED(LED);            
 
             ISetting setting = null;
+            if (_currentSettings == null)
+                return indicators;
+
             foreach (var currentSettings in _currentSettings)
             {
                 if (currentSettings.LED == LED)
