@@ -348,17 +348,16 @@ namespace LEDControl.Models
 
                 // Bytes are read in blue, green, red order, and alpha is forced to 255.
                 _colorPickerColor = Color.FromArgb(255, pixelBytea[2], pixelBytea[1], pixelBytea[0]);              
+                Color RingColor = _colorPickerColor;
                 Color PickedColor = AdjustColor(_colorPickerColor, SliderValue);
                 // This also overwrites _colorPickerColor with the adjusted colour.
                 UpdateColor(PickedColor, false);
 
-                if(_colorPickerColor == PickedColor)
-                {
-                    SelectedColor = _colorPickerColor;
-                }
+                // The unadjusted ring colour is kept, so later slider moves start from it.
+                SelectedColor = RingColor;
 
-                // Rebuilt after SelectedColor may have changed, since the gradient's middle stop
-                // uses it.
+                // Rebuilt after SelectedColor has changed, since the gradient's middle stop uses
+                // it.
                 CreateAlphaLinearBrush();
             }
             catch(Exception ex)
