@@ -1,6 +1,7 @@
 using LEDControl.Interfaces;
 using Prism.Mvvm;
 using System;
+using System.Globalization;
 using Unity;
 using Prism.Events;
 using Prism.Commands;
@@ -155,10 +156,11 @@ namespace LEDManager.Modules.LEDControl.ViewModels
         {
             switch (indicator)
             {
-                // Only the S0 picker is resynced here. Every other indicator leaves this view
-                // model untouched.
+                // Both pickers are resynced here. Every other indicator leaves this view model
+                // untouched.
                 case Infrastructure.Models.WMI_LED_INDICATOR_OPTION.POWER_STATE_INDICATOR:
                     S0ColorPicker.SetColor(SettingOptions.PowerState.GetColor(POWER_STATE.S0));
+                    S3ColorPicker.SetColor(SettingOptions.PowerState.GetColor(POWER_STATE.S3));
                     break;
                 default:
                     break;
@@ -173,9 +175,9 @@ namespace LEDManager.Modules.LEDControl.ViewModels
         {
             // Goes through the S0Frequency setter, so the text is checked by FrequencyUpdater like
             // typed input. The value equals the stored one, so the model is not rewritten.
-            S0Frequency = SettingOptions.PowerState.GetFrequency(POWER_STATE.S0).ToString();
+            S0Frequency = SettingOptions.PowerState.GetFrequency(POWER_STATE.S0).ToString(CultureInfo.InvariantCulture);
             EnableFrequencyButtons(POWER_STATE.S0);
-            S3Frequency = SettingOptions.PowerState.GetFrequency(POWER_STATE.S3).ToString();
+            S3Frequency = SettingOptions.PowerState.GetFrequency(POWER_STATE.S3).ToString(CultureInfo.InvariantCulture);
             EnableFrequencyButtons(POWER_STATE.S3);
         }
         /// <summary>
@@ -221,10 +223,10 @@ namespace LEDManager.Modules.LEDControl.ViewModels
             switch ((POWER_STATE)State)
             {
                 case POWER_STATE.S0:
-                    S0Frequency = SettingOptions.PowerState.GetFrequency((POWER_STATE)State).ToString();
+                    S0Frequency = SettingOptions.PowerState.GetFrequency((POWER_STATE)State).ToString(CultureInfo.InvariantCulture);
                     break;
                 case POWER_STATE.S3:
-                    S3Frequency = SettingOptions.PowerState.GetFrequency((POWER_STATE)State).ToString();
+                    S3Frequency = SettingOptions.PowerState.GetFrequency((POWER_STATE)State).ToString(CultureInfo.InvariantCulture);
                     break;
                 default:
                     break;
@@ -254,10 +256,10 @@ namespace LEDManager.Modules.LEDControl.ViewModels
                 switch ((POWER_STATE)State)
                 {
                     case POWER_STATE.S0:
-                        S0Frequency = SettingOptions.PowerState.GetFrequency((POWER_STATE)State).ToString();
+                        S0Frequency = SettingOptions.PowerState.GetFrequency((POWER_STATE)State).ToString(CultureInfo.InvariantCulture);
                         break;
                     case POWER_STATE.S3:
-                        S3Frequency = SettingOptions.PowerState.GetFrequency((POWER_STATE)State).ToString();
+                        S3Frequency = SettingOptions.PowerState.GetFrequency((POWER_STATE)State).ToString(CultureInfo.InvariantCulture);
                         break;
                     default:
                         break;
@@ -284,10 +286,10 @@ namespace LEDManager.Modules.LEDControl.ViewModels
                 switch ((POWER_STATE)State)
                 {
                     case POWER_STATE.S0:
-                        S0Frequency = SettingOptions.PowerState.GetFrequency((POWER_STATE)State).ToString();
+                        S0Frequency = SettingOptions.PowerState.GetFrequency((POWER_STATE)State).ToString(CultureInfo.InvariantCulture);
                         break;
                     case POWER_STATE.S3:
-                        S3Frequency = SettingOptions.PowerState.GetFrequency((POWER_STATE)State).ToString();
+                        S3Frequency = SettingOptions.PowerState.GetFrequency((POWER_STATE)State).ToString(CultureInfo.InvariantCulture);
                         break;
                     default:
                         break;
@@ -329,7 +331,7 @@ namespace LEDManager.Modules.LEDControl.ViewModels
 
             try
             {
-                c = Convert.ToDouble(Value);
+                c = Convert.ToDouble(Value, CultureInfo.InvariantCulture);
             }
             catch (Exception) { }
 
