@@ -414,6 +414,9 @@ namespace LEDControl.ViewModels
         /// </summary>
         private void InitializeUnknownSoftwareVisibility()
         {
+            if (_currentSettings?.CurrentSettings == null)
+                return;
+
             foreach (var setting in _currentSettings.CurrentSettings)
             {
                 // UpdateSetting only hides warnings, so any light already under unknown control at
