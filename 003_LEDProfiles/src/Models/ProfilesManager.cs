@@ -98,9 +98,9 @@ namespace LEDProfiles.Models
                 return true;
             }
 
-            // Name comparison is ordinal and case-sensitive, so "Work" and "work" count as
-            // different profiles here.
-            if (FindProfileIndex(NewName) != -1)
+            // Names are compared ignoring case, as the file system does with their files, so
+            // "work" clashes with another profile "Work" but not with the profile being renamed.
+            if (FindProfileIndex(NewName) != FindProfileIndex(OldName))
             {
                 MessageBox_OK messageBox = new MessageBox_OK(ERROR_TITLE, ERROR_MSG_PROFILE_EXISTS);
                 messageBox.ShowDialog();
@@ -127,10 +127,12 @@ namespace LEDProfiles.Models
                 
 
                 // The old file is deleted only after the new one is confirmed on disk, so a failed
-                // write never leaves the profile with no file at all.
+                // write never leaves the profile with no file at all. A change of letter case alone
+                // may have written over the old file itself, which then stays.
                 if (XMLSerialization.FileExists(this._folderName, NewName + ".xml"))
                 {
-                    File.Delete(Path.Combine(this._folderName, OldName + ".xml"));
+                    if (!NewName.Equals(OldName, StringComparison.OrdinalIgnoreCase))
+                        File.Delete(Path.Combine(this._folderName, OldName + ".xml"));
                 }
                 else
                 {
@@ -158,7 +160,7 @@ namespace LEDProfiles.Models
             // rename path.
             foreach(var s in _savedProfiles)
             {
-                if (s.Name.Equals(Name))
+                if (s.Name.Equals(Name, StringComparison.OrdinalIgnoreCase))
                 {
                     return;
                 }
@@ -206,9 +208,13 @@ namespace LEDProfiles.Models
             if (FindProfileIndex(ProfileName) != -1)
             {
                 // The settings are reread from the file rather than taken from the cached profile;
-                // if that read fails the helper returns null and dereferencing LEDSettings throws.
-                _currentSettings?.UpdateAllSettings(CreateProfileFromXML(Path.Combine(_folderName, ProfileName + ".xml")).LEDSettings);
-                return;
+                // a file that can no longer be read falls through to the error below.
+                LEDProfile profile = CreateProfileFromXML(Path.Combine(_folderName, ProfileName + ".xml"));
+                if (profile != null)
+                {
+                    _currentSettings?.UpdateAllSettings(profile.LEDSettings);
+                    return;
+                }
             }
 
             // The dialog is shown only when a WPF application is running, so the method can run
@@ -410,10 +416,10 @@ namespace LEDProfiles.Models
         private int FindProfileIndex(string Name)
         {
             // Returns the first match, so only one index is ever found even if the list held two
-            // equal names.
+            // equal names. Case is ignored, since names that differ only in case share one file.
             return _savedProfiles.FindIndex(delegate (LEDProfile p)
             {
-                if (p.Name.Equals(Name))
+                if (p.Name.Equals(Name, StringComparison.OrdinalIgnoreCase))
                 {
                     return true;
                 }
