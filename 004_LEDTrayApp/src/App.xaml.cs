@@ -71,8 +71,10 @@ namespace LEDTrayApp
 
         public void CreateContextMenu()
         {
-            // A new strip replaces the old one on every call, so the folder watcher can call this
-            // to rebuild the whole menu rather than patch single items.
+            // A new strip replaces the old one, which is disposed with its items, on every call, so
+            // the folder watcher can call this to rebuild the whole menu rather than patch single
+            // items.
+            _notifyIcon.ContextMenuStrip?.Dispose();
             _notifyIcon.ContextMenuStrip = new System.Windows.Forms.ContextMenuStrip();
             _notifyIcon.ContextMenuStrip.Items.Add("Disable All").Click += (s, e) => LaunchLEDManagerCLI("/disable");
             // Profiles sit between "Disable All" and the separator, so SubTray must run after the
@@ -104,9 +106,9 @@ namespace LEDTrayApp
                 // profile and not the last one in the loop.
                 string[] profilesNames = new string[] { item.Text };
                 subTray.DropDownItems.Add(item);
-                // The name goes unquoted after /profile, so a name with spaces reaches the CLI as
-                // several arguments.
-                item.Click += (s, e) => LaunchLEDManagerCLI("/profile " + profilesNames[0]);
+                // The name is quoted after /profile, so a name with spaces reaches the CLI as one
+                // argument; a file name cannot hold a quote.
+                item.Click += (s, e) => LaunchLEDManagerCLI("/profile \"" + profilesNames[0] + "\"");
             }
 
             _notifyIcon.ContextMenuStrip.Items.Add(subTray);
@@ -174,29 +176,29 @@ namespace LEDTrayApp
             fileSystemWatcher.Renamed += new RenamedEventHandler(fileSystemWatcher_Renamed);
             fileSystemWatcher.Deleted += new FileSystemEventHandler(fileSystemWatcher_Deleted);
 
-            // Watcher events are raised on a thread-pool thread, and each event rebuilds the whole
-            // menu, so one save may rebuild it several times.
+            // Watcher events are raised on a thread-pool thread, so each one queues the rebuild of
+            // the whole menu on the UI thread; one save may rebuild it several times.
             fileSystemWatcher.EnableRaisingEvents = true;
         }
 
         void fileSystemWatcher_Changed(object sender, FileSystemEventArgs e)
         {
-            CreateContextMenu();
+            Dispatcher.BeginInvoke(new Action(CreateContextMenu));
         }
 
         void fileSystemWatcher_Created(object sender, FileSystemEventArgs e)
         {
-            CreateContextMenu();
+            Dispatcher.BeginInvoke(new Action(CreateContextMenu));
         }
 
         void fileSystemWatcher_Renamed(object sender, FileSystemEventArgs e)
         {
-            CreateContextMenu();
+            Dispatcher.BeginInvoke(new Action(CreateContextMenu));
         }
 
         void fileSystemWatcher_Deleted(object sender, FileSystemEventArgs e)
         {
-            CreateContextMenu();
+            Dispatcher.BeginInvoke(new Action(CreateContextMenu));
         }
 
         void CloseUIApp()
@@ -241,6 +243,8 @@ namespace LEDTrayApp
                 _logger.Log(ex.ToString(), Category.Exception, Priority.High);
             }
 
+            // Removes the icon from the notification area before the process ends.
+            _notifyIcon.Dispose();
             Current.Shutdown();
         }
     }

@@ -27,8 +27,8 @@ namespace LEDTrayApp.Models
 
         private void CreateProxy()
         {
-            // The factory is built once and reused for later proxies; CloseConnection sets it back
-            // to null so the next CreateProxy makes a new one.
+            // The factory is built once and reused for later proxies; CloseConnection and
+            // FactoryFaulted set it back to null so the next CreateProxy makes a new one.
             if (_factory == null)
             {
                 _factory = new ChannelFactory<ILEDColorService>(new NetNamedPipeBinding(), _endpoint);
@@ -122,8 +122,9 @@ namespace LEDTrayApp.Models
                 _logger.Log(ex.ToString(), Category.Exception, Priority.High);
             }
 
-            // After Abort the factory is no longer null, so CreateProxy reuses it rather than
-            // building a new one.
+            // An aborted factory cannot make channels, so it is cleared and CreateProxy builds a
+            // new one.
+            _factory = null;
             CreateProxy();
         }
 
