@@ -163,7 +163,7 @@ namespace Infrastructure.Models
         /// </summary>
         public void RemoveSettings(List<WMI_LED_TYPE> Leds)
         {
-            List<LEDSetting> Settings = new List<LEDSetting>();
+            List<LEDSetting> Settings = null;
 
             try
             {
