@@ -38,7 +38,7 @@ namespace WMISettings.Models
             try
             {
                 // If resolving the client fails, the error is only logged and _wmiService stays
-                // null. Every later call that uses it would then throw.
+                // null. Every later call that uses it then gives the client's failure value.
                 _wmiService = _container.Resolve<IWMIServiceClient>();                                               
             }
             catch (Exception e)
@@ -132,7 +132,7 @@ namespace WMISettings.Models
 
         private WMI_LED_INDICATOR_OPTION DetermineSoftwareControlType(WMI_LED_TYPE led)
         {
-            var setting = _wmiService.GetSetting(led);
+            var setting = _wmiService?.GetSetting(led);
             if (setting == null)
             {
                 // A software-controlled LED with no stored setting is announced through an event
@@ -152,22 +152,22 @@ namespace WMISettings.Models
 
         public Color? UpdateSoftwareControlSetting(LEDSetting setting)
         {
-            return _wmiService.UpdateSetting(setting);
+            return _wmiService?.UpdateSetting(setting);
         }
 
         public LEDSetting GetSoftwareControlSetting(WMI_LED_TYPE Led)
         {
-            return _wmiService.GetSetting(Led);
+            return _wmiService?.GetSetting(Led);
         }
 
         public void RemoveSoftwareControlSetting(WMI_LED_TYPE LED, WMI_LED_INDICATOR_OPTION Indicator)
         {
-            _wmiService.RemoveSetting(LED, Indicator);
+            _wmiService?.RemoveSetting(LED, Indicator);
         }
 
         public void RemoveAllSoftwareControlSettings()
         {
-            _wmiService.RemoveAllSettings();
+            _wmiService?.RemoveAllSettings();
         }
 
         public List<WMI_LED_TYPE> GetLEDTypes()
@@ -251,7 +251,7 @@ namespace WMISettings.Models
         {
             // Only the Running state counts as available. Stopped, pending and paused states all
             // return false.
-            var status = _wmiService.GetWindowsServiceStatus();
+            var status = _wmiService?.GetWindowsServiceStatus();
             if (status != ServiceControllerStatus.Running)
                 return false;
             else
@@ -260,7 +260,9 @@ namespace WMISettings.Models
 
         private byte[] WMICall(string CommandName, byte[] Parameters)
         {
-            return _wmiService.WMICall(CommandName, Parameters);
+            // A missing client or a failed call gives an empty reply, which WMIFunctions reads as
+            // a failure.
+            return _wmiService?.WMICall(CommandName, Parameters) ?? new byte[0];
         }
     }
 }

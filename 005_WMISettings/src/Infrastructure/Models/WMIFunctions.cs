@@ -178,6 +178,7 @@ namespace Infrastructure.Models
         {
             object[] InArgs = new object[1];
             ManagementClass klassInstance = null;
+            ManagementBaseObject inParams = null;
 
             try
             {
@@ -193,16 +194,21 @@ namespace Infrastructure.Models
                 ManagementPath WMIpath = new ManagementPath("CISD_WMI");                
                 klassInstance = new ManagementClass(WMIScope, WMIpath, null);
 
-                ManagementBaseObject inParams = klassInstance.Methods[CommandName].InParameters;
+                inParams = klassInstance.Methods[CommandName].InParameters;
                 inParams["Cmd"] = InArgs[0];
 
                 // Only the first instance is invoked, because the return inside the loop ends the
-                // call.
-                foreach (var instance in klassInstance.GetInstances())
+                // call. The collection, the instance and the response are disposed on the way out.
+                using (ManagementObjectCollection instances = klassInstance.GetInstances())
                 {
-                    ManagementObject wmi = (ManagementObject)instance;
-                    ManagementBaseObject response = wmi.InvokeMethod(CommandName, inParams, null);
-                    return ParseResults(response);
+                    foreach (var instance in instances)
+                    {
+                        using (ManagementObject wmi = (ManagementObject)instance)
+                        using (ManagementBaseObject response = wmi.InvokeMethod(CommandName, inParams, null))
+                        {
+                            return ParseResults(response);
+                        }
+                    }
                 }
             }
             catch (System.Exception e)
@@ -214,6 +220,8 @@ namespace Infrastructure.Models
             {
                 if (klassInstance != null)
                     klassInstance.Dispose();
+                if (inParams != null)
+                    inParams.Dispose();
             }
 
             return new byte[0];
