@@ -240,7 +240,7 @@ namespace LEDControl.Models
             _events.GetEvent<DisableAllEvent>().Subscribe(DisableControl);
             _events.GetEvent<LoadingEvent>().Subscribe(DisableControl);
 
-            _imageMouseDown = new DelegateCommand<object>(dImageMouseDown);
+            _imageMouseDown = new DelegateCommand<object>(OnImageMouseDown);
             _colorRingSource = new BitmapImage(new Uri("pack://application:,,,/LEDControl;component/Assets/colorbar2.png"));
         }
         /// <summary>
@@ -307,7 +307,7 @@ namespace LEDControl.Models
         /// Primary function of color picker. Takes the color clicked on the color ring and adjusts it by the slider value.
         /// </summary>
         /// <param name="canvas">The canvas with the color ring souce attached.</param>
-        private void dImageMouseDown(Object canvas)
+        private void OnImageMouseDown(Object canvas)
         {
             try
             {
@@ -327,14 +327,14 @@ namespace LEDControl.Models
                 // Canvas coordinates are used directly as ring image pixel coordinates, truncated
                 // to whole pixels. A point outside the image makes this throw; the outer catch
                 // logs it, and nothing changes.
-                CroppedBitmap bSourcea = new CroppedBitmap(ColorRingSource, pixel);
+                CroppedBitmap pixelSource = new CroppedBitmap(ColorRingSource, pixel);
                 // One pixel of four bytes, matching the stride of 4 below.
-                byte[] pixelBytea = new byte[4];
+                byte[] pixelBytes = new byte[4];
 
                 try
                 {
                     // If the copy fails, the bytes stay zero and black is picked.
-                    bSourcea.CopyPixels(pixelBytea, 4, 0);
+                    pixelSource.CopyPixels(pixelBytes, 4, 0);
                 }
                 catch(Exception ex)
                 {
@@ -347,7 +347,7 @@ namespace LEDControl.Models
                 SelectorVisibility = Visibility.Visible;
 
                 // Bytes are read in blue, green, red order, and alpha is forced to 255.
-                _colorPickerColor = Color.FromArgb(255, pixelBytea[2], pixelBytea[1], pixelBytea[0]);              
+                _colorPickerColor = Color.FromArgb(255, pixelBytes[2], pixelBytes[1], pixelBytes[0]);              
                 Color RingColor = _colorPickerColor;
                 Color PickedColor = AdjustColor(_colorPickerColor, SliderValue);
                 // This also overwrites _colorPickerColor with the adjusted colour.
@@ -387,13 +387,13 @@ namespace LEDControl.Models
         /// <param name="Intensity">Adjustment amount.</param>
         private Color AdjustColor(Color OldColor, double Intensity)
         {
-            int Redd = ColorConversion.AdjustIntensity(OldColor.R, Intensity);
-            int Greend = ColorConversion.AdjustIntensity(OldColor.G, Intensity);
-            int Blued = ColorConversion.AdjustIntensity(OldColor.B, Intensity);
+            int Red = ColorConversion.AdjustIntensity(OldColor.R, Intensity);
+            int Green = ColorConversion.AdjustIntensity(OldColor.G, Intensity);
+            int Blue = ColorConversion.AdjustIntensity(OldColor.B, Intensity);
 
             // Byte casts keep only the low 8 bits, so AdjustIntensity must return values from 0 to
             // 255; 256 would become 0.
-            return Color.FromArgb(255, (byte)Redd, (byte)Greend, (byte)Blued);
+            return Color.FromArgb(255, (byte)Red, (byte)Green, (byte)Blue);
         }
         /// <summary>
         /// Applies a new color. A color from a textbox also becomes the selected color and resets the slider.

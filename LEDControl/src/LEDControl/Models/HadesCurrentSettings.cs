@@ -24,7 +24,6 @@ namespace LEDControl.Models
         IWMIWrapper _wmiWrapper;
         List<ISetting> _currentSettings;
         List<ISetting> _previousSettings;
-        List<ISetting> _updatedSettings;
         SessionSwitchEventHandler _sessionSwitch;
 
         public List<ISetting> CurrentSettings
@@ -189,10 +188,10 @@ namespace LEDControl.Models
             if (_currentSettings == null)
                 return indicators;
 
-            foreach (var currentSettings in _currentSettings)
+            foreach (var currentSetting in _currentSettings)
             {
-                if (currentSettings.LED == LED)
-                    setting = currentSettings;                    
+                if (currentSetting.LED == LED)
+                    setting = currentSetting;                    
             }
 
             if (setting == null)
@@ -257,9 +256,9 @@ namespace LEDControl.Models
                 // IUnknownSoftware on the same LED and colour type.
                 if((int)setting.Indicator > (int)WMI_LED_INDICATOR_OPTION.SOFTWARE_INDICATOR_CPU)
                 {
-                    IUnknownSoftware unknow = _container.Resolve<IUnknownSoftware>();
-                    unknow.Initialize(setting.LED, setting.ColorType, true);
-                    _currentSettings.Add(unknow);
+                    IUnknownSoftware unknown = _container.Resolve<IUnknownSoftware>();
+                    unknown.Initialize(setting.LED, setting.ColorType, true);
+                    _currentSettings.Add(unknown);
                     continue;
                 }
 

@@ -25,38 +25,38 @@ namespace LEDControl.Models
         {
             List<Infrastructure.Interfaces.ISetting> defaultSettings = new List<Infrastructure.Interfaces.ISetting>();
 
-            var OverboostLed = _container.Resolve<IPowerState>();
-            OverboostLed.Initialize(WMI_LED_TYPE.SKULL, WMI_LED_COLOR_TYPE.RGB, false);
-            OverboostLed.Color = Colors.Blue;
-            defaultSettings.Add(OverboostLed);
+            var SkullLed = _container.Resolve<IPowerState>();
+            SkullLed.Initialize(WMI_LED_TYPE.SKULL, WMI_LED_COLOR_TYPE.RGB, false);
+            SkullLed.Color = Colors.Blue;
+            defaultSettings.Add(SkullLed);
 
-            var PowerLed = _container.Resolve<IPowerState>();
-            PowerLed.Initialize(WMI_LED_TYPE.POWER_BUTTON, WMI_LED_COLOR_TYPE.RGB, false);
-            PowerLed.Color = Colors.Blue;
-            defaultSettings.Add(PowerLed);
+            var PowerButtonLed = _container.Resolve<IPowerState>();
+            PowerButtonLed.Initialize(WMI_LED_TYPE.POWER_BUTTON, WMI_LED_COLOR_TYPE.RGB, false);
+            PowerButtonLed.Color = Colors.Blue;
+            defaultSettings.Add(PowerButtonLed);
 
-            var WarningLed = _container.Resolve<IPowerState>();
-            WarningLed.Initialize(WMI_LED_TYPE.EYES, WMI_LED_COLOR_TYPE.RGB, false);
-            WarningLed.Color = Colors.Red;
-            defaultSettings.Add(WarningLed);
+            var EyesLed = _container.Resolve<IPowerState>();
+            EyesLed.Initialize(WMI_LED_TYPE.EYES, WMI_LED_COLOR_TYPE.RGB, false);
+            EyesLed.Color = Colors.Red;
+            defaultSettings.Add(EyesLed);
 
-            var IDELed = _container.Resolve<IHDDActivity>();
-            IDELed.Initialize(WMI_LED_TYPE.FRONT_LED1, WMI_LED_COLOR_TYPE.RGB, false);
-            IDELed.Color = Colors.Red;
-            defaultSettings.Add(IDELed);
+            var FrontLed1 = _container.Resolve<IHDDActivity>();
+            FrontLed1.Initialize(WMI_LED_TYPE.FRONT_LED1, WMI_LED_COLOR_TYPE.RGB, false);
+            FrontLed1.Color = Colors.Red;
+            defaultSettings.Add(FrontLed1);
 
-            var DiskLed = _container.Resolve<IEthernetActivity>();
-            DiskLed.Initialize(WMI_LED_TYPE.FRONT_LED2, WMI_LED_COLOR_TYPE.RGB, false);
-            DiskLed.Color = Colors.Green;
-            defaultSettings.Add(DiskLed);
+            var FrontLed2 = _container.Resolve<IEthernetActivity>();
+            FrontLed2.Initialize(WMI_LED_TYPE.FRONT_LED2, WMI_LED_COLOR_TYPE.RGB, false);
+            FrontLed2.Color = Colors.Green;
+            defaultSettings.Add(FrontLed2);
 
-            var PowerStatus = _container.Resolve<IPowerLimit>();
-            PowerStatus.Initialize(WMI_LED_TYPE.FRONT_LED3, WMI_LED_COLOR_TYPE.RGB, false);
+            var FrontLed3 = _container.Resolve<IPowerLimit>();
+            FrontLed3.Initialize(WMI_LED_TYPE.FRONT_LED3, WMI_LED_COLOR_TYPE.RGB, false);
             // Only the power-limit default sets ColorOption; the others keep whatever their
             // objects start with.
-            PowerStatus.ColorOption = COLOR_OPTION.SINGLE_COLOR;
-            PowerStatus.Color = Colors.Yellow;
-            defaultSettings.Add(PowerStatus);
+            FrontLed3.ColorOption = COLOR_OPTION.SINGLE_COLOR;
+            FrontLed3.Color = Colors.Yellow;
+            defaultSettings.Add(FrontLed3);
             
             return defaultSettings;
         }

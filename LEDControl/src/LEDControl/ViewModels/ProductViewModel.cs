@@ -35,13 +35,13 @@ namespace LEDControl.ViewModels
         private SolidColorBrush _frontLED2Color;
         private SolidColorBrush _frontLED3Color;
         private DelegateCommand _powerButtonSelected;
-        private Visibility _powerButtonVisilibity;
+        private Visibility _powerButtonVisibility;
         private DelegateCommand _frontLED1Selected;
-        private Visibility _frontLED1Visilibity;
+        private Visibility _frontLED1Visibility;
         private DelegateCommand _frontLED2Selected;
-        private Visibility _frontLED2Visilibity;
+        private Visibility _frontLED2Visibility;
         private DelegateCommand _frontLED3Selected;
-        private Visibility _frontLED3Visilibity;
+        private Visibility _frontLED3Visibility;
         private DelegateCommand<object> _mouseHover;
 
 
@@ -74,8 +74,8 @@ namespace LEDControl.ViewModels
         /// </summary>
         public Visibility PowerButtonVisibility
         {
-            get { return _powerButtonVisilibity; }
-            set { SetProperty(ref _powerButtonVisilibity, value); }
+            get { return _powerButtonVisibility; }
+            set { SetProperty(ref _powerButtonVisibility, value); }
         }
         /// <summary>
         /// Command for FrontLED1 color selection. Tied to FrontLED1.
@@ -90,8 +90,8 @@ namespace LEDControl.ViewModels
         /// </summary>
         public Visibility FrontLED1Visibility
         {
-            get { return _frontLED1Visilibity; }
-            set { SetProperty(ref _frontLED1Visilibity, value); }
+            get { return _frontLED1Visibility; }
+            set { SetProperty(ref _frontLED1Visibility, value); }
         }
 
         /// <summary>
@@ -107,8 +107,8 @@ namespace LEDControl.ViewModels
         /// </summary>
         public Visibility FrontLED2Visibility
         {
-            get { return _frontLED2Visilibity; }
-            set { SetProperty(ref _frontLED2Visilibity, value); }
+            get { return _frontLED2Visibility; }
+            set { SetProperty(ref _frontLED2Visibility, value); }
         }
         /// <summary>
         /// Command for FrontLED3 color selection. Tied to FrontLED3.
@@ -123,8 +123,8 @@ namespace LEDControl.ViewModels
         /// </summary>
         public Visibility FrontLED3Visibility
         {
-            get { return _frontLED3Visilibity; }
-            set { SetProperty(ref _frontLED3Visilibity, value); }
+            get { return _frontLED3Visibility; }
+            set { SetProperty(ref _frontLED3Visibility, value); }
         }
         /// <summary>
         /// Command for all mouse hover events.
@@ -200,10 +200,10 @@ namespace LEDControl.ViewModels
             _mouseHover = new DelegateCommand<object>(this.ApplyShadow);
 
             // Highlight shadows stay hidden until a hover string turns one on.
-            _powerButtonVisilibity = Visibility.Hidden;
-            _frontLED1Visilibity = Visibility.Hidden;
-            _frontLED2Visilibity = Visibility.Hidden;
-            _frontLED3Visilibity = Visibility.Hidden;
+            _powerButtonVisibility = Visibility.Hidden;
+            _frontLED1Visibility = Visibility.Hidden;
+            _frontLED2Visibility = Visibility.Hidden;
+            _frontLED3Visibility = Visibility.Hidden;
 
             // Every light shows white until a stored setting for it is applied below.
             _powerButtonColor = new SolidColorBrush(Colors.White);
@@ -254,7 +254,7 @@ namespace LEDControl.ViewModels
         }
 
         /// <summary>
-        /// Hanldes mouse hovers and enabling of shadow effects.
+        /// Handles mouse hovers and enabling of shadow effects.
         /// </summary>
         /// <param name="Hover">String built in XAML.</param>
         private void ApplyShadow(Object Hover)

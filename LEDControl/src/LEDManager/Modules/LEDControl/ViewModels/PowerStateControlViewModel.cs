@@ -25,12 +25,12 @@ namespace LEDManager.Modules.LEDControl.ViewModels
 
         //======================================================================
         #region Frequency Commands & control elements.
-        DelegateCommand<object> _freqencyLostFocus;
+        DelegateCommand<object> _frequencyLostFocus;
         /// <summary>
         /// All three frequency commands take a POWER_STATE as the command parameter. Null is
         /// ignored, and any other non-null value fails the unboxing cast.
         /// </summary>
-        public DelegateCommand<object> FrequencyLostFocus { get { return _freqencyLostFocus; } set { SetProperty(ref _freqencyLostFocus, value); } }
+        public DelegateCommand<object> FrequencyLostFocus { get { return _frequencyLostFocus; } set { SetProperty(ref _frequencyLostFocus, value); } }
         DelegateCommand<object> _frequencyIncrease;
         public DelegateCommand<object> FrequencyIncrease { get { return _frequencyIncrease; } set { SetProperty(ref _frequencyIncrease, value); } }
         DelegateCommand<object> _frequencyDecrease;
@@ -93,7 +93,7 @@ namespace LEDManager.Modules.LEDControl.ViewModels
             _container = container;
             _events = events;
 
-            _freqencyLostFocus = new DelegateCommand<object>(FrequencyLostFocusDelegate);
+            _frequencyLostFocus = new DelegateCommand<object>(FrequencyLostFocusDelegate);
             _frequencyIncrease = new DelegateCommand<object>(FrequencyIncreaseDelegate);
             _frequencyDecrease = new DelegateCommand<object>(FrequencyDecreaseDelegate);
 
@@ -243,16 +243,16 @@ namespace LEDManager.Modules.LEDControl.ViewModels
                 return;
             // Steps from the stored value, not from the text, so partially typed text such as "0."
             // has no effect on the step.
-            double c = SettingOptions.PowerState.GetFrequency((POWER_STATE)State);
-            c = c + 0.1;
+            double Frequency = SettingOptions.PowerState.GetFrequency((POWER_STATE)State);
+            Frequency = Frequency + 0.1;
 
             // The step is applied only when the result stays within 0 to 1; otherwise nothing
             // changes. Example: 0.4 becomes 0.5, while at 1.0 the result 1.1 is refused.
-            if (c <= 1.0 && c >= 0.0)
+            if (Frequency <= 1.0 && Frequency >= 0.0)
             {
                 // After storing, the text is rebuilt from the model so the box shows the saved
                 // value.
-                SettingOptions.PowerState.SetFrequency((POWER_STATE)State, c);
+                SettingOptions.PowerState.SetFrequency((POWER_STATE)State, Frequency);
                 switch ((POWER_STATE)State)
                 {
                     case POWER_STATE.S0:
@@ -275,14 +275,14 @@ namespace LEDManager.Modules.LEDControl.ViewModels
         {
             if (State == null)
                 return;
-            double c = SettingOptions.PowerState.GetFrequency((POWER_STATE)State);
-            c = c - 0.1;
+            double Frequency = SettingOptions.PowerState.GetFrequency((POWER_STATE)State);
+            Frequency = Frequency - 0.1;
 
             // Example: 0.3 becomes 0.2, while at 0.0 the result -0.1 is refused and nothing
             // changes.
-            if (c <= 1.0 && c >= 0.0)
+            if (Frequency <= 1.0 && Frequency >= 0.0)
             {
-                SettingOptions.PowerState.SetFrequency((POWER_STATE)State, c);
+                SettingOptions.PowerState.SetFrequency((POWER_STATE)State, Frequency);
                 switch ((POWER_STATE)State)
                 {
                     case POWER_STATE.S0:
@@ -316,7 +316,7 @@ namespace LEDManager.Modules.LEDControl.ViewModels
                 return false;
 
             // Attempt to convert to a double.
-            double c;
+            double Frequency;
             // The length check above allows at most three characters, which fits "0.5", "1.0",
             // ".5" or "1" but refuses "0.25". Only digits and dots pass this loop, so signs,
             // spaces and exponents are refused before parsing.
@@ -327,24 +327,24 @@ namespace LEDManager.Modules.LEDControl.ViewModels
             }
             // -1 lies outside the range, so text that fails to parse, such as a lone "." or "..",
             // falls through to the refusal below.
-            c = -1.0;
+            Frequency = -1.0;
 
             try
             {
-                c = Convert.ToDouble(Value, CultureInfo.InvariantCulture);
+                Frequency = Convert.ToDouble(Value, CultureInfo.InvariantCulture);
             }
             catch (Exception) { }
 
             // Example: "0.7" is accepted, while "2" and "1.5" parse but lie outside 0 to 1 and are
             // refused.
-            if (c >= 0.0 && c <= 1.0)
+            if (Frequency >= 0.0 && Frequency <= 1.0)
             {
                 if (Value[Value.Length - 1] != '.')  // Allow for the entry of a "." to get into the range entry.
                 {
                     // Typing "0", then "0.", then "0.6" keeps every step in the box. Only "0" and
                     // "0.6" reach the model, and only when they differ from the stored value.
-                    if (c != SettingOptions.PowerState.GetFrequency(State))  // Make sure new the value is not the same as the old one.
-                        SettingOptions.PowerState.SetFrequency(State, c);
+                    if (Frequency != SettingOptions.PowerState.GetFrequency(State))  // Make sure new the value is not the same as the old one.
+                        SettingOptions.PowerState.SetFrequency(State, Frequency);
                 }
                 return true;
             }
