@@ -15,13 +15,12 @@ using WMISettings.Models.Service;
 
 namespace WMISettings.Models
 {
+    /// <summary>
+    /// Stub used under TEST_SETTINGS builds, so no firmware or background service is needed.
+    /// Every LED is reported as Power State, with no colour.
+    /// </summary>
     public class TestWMIWrapper : IWMIWrapper
     {
-        /// <summary>
-        /// Stub used under TEST_SETTINGS builds, so no firmware or background service is needed.
-        /// Every LED is reported as Power State, with no colour.
-        /// </summary>
-        static byte NO_ERROR = 0x00;
         private IEventAggregator _aggregator;
         private IUnityContainer _container;
 
@@ -56,7 +55,7 @@ namespace WMISettings.Models
             // This is a fixed reply whose mask byte 0x7D has bits 0 and 2 to 6 set. That yields
             // LED types 0, 2, 3, 4, 5 and 6.
             byte[] result = new byte[] { 0x00, 0x7D, 0x00, 0x00 };
-            if (result.Length != 0 && result[0] == NO_ERROR)
+            if (result.Length != 0 && result[0] == WMIFunctions.NO_ERROR)
             {
                 byte[] supportedLEDs = new byte[3];
                 Array.Copy(result, 1, supportedLEDs, 0, 3);

@@ -66,7 +66,7 @@ namespace WMISettings.Models
                 {
                     ISetting setting = null;
                     WMI_LED_COLOR_TYPE colorType = WMI_LED_COLOR_TYPE.ERROR;
-                    // A failed colour query leaves the colour type as NONE and does not skip the
+                    // A failed colour query leaves the colour type as ERROR and does not skip the
                     // LED.
                     byte? value = WMIFunctions.QueryLEDColorType(led, WMICall);
                     if (value != null)

@@ -43,7 +43,7 @@ namespace Infrastructure.Models
 
         public static byte[] SetIndicatorOptionParameters(WMI_LED_TYPE Led, WMI_LED_INDICATOR_OPTION Indicator)
         {
-            return new byte[] { (byte)Led, (byte)Indicator, (byte)0x00, (byte)0x00 }; //Set LED Status
+            return new byte[] { (byte)Led, (byte)Indicator, 0x00, 0x00 }; //Set LED Status
         }
 
         /// <summary>
@@ -176,8 +176,7 @@ namespace Infrastructure.Models
         /// </summary>
         public static byte[] WMICall(String CommandName, byte[] Parameters)
         {
-            object[] InArgs = new object[1];
-            ManagementClass klassInstance = null;
+            ManagementClass wmiClass = null;
             ManagementBaseObject inParams = null;
 
             try
@@ -187,19 +186,19 @@ namespace Infrastructure.Models
                 // machine byte order. On little-endian hardware, { 0x01, 0x02, 0x00, 0x00 }
                 // becomes 0x00000201. The array must hold at least four bytes, or this throws into
                 // the catch.
-                InArgs[0] = BitConverter.ToUInt32(Parameters, 0);
+                uint Cmd = BitConverter.ToUInt32(Parameters, 0);
 
                 ConnectionOptions WMIConnection = new ConnectionOptions();
                 ManagementScope WMIScope = new ManagementScope(@"root\WMI", WMIConnection);
                 ManagementPath WMIpath = new ManagementPath("CISD_WMI");                
-                klassInstance = new ManagementClass(WMIScope, WMIpath, null);
+                wmiClass = new ManagementClass(WMIScope, WMIpath, null);
 
-                inParams = klassInstance.Methods[CommandName].InParameters;
-                inParams["Cmd"] = InArgs[0];
+                inParams = wmiClass.Methods[CommandName].InParameters;
+                inParams["Cmd"] = Cmd;
 
                 // Only the first instance is invoked, because the return inside the loop ends the
                 // call. The collection, the instance and the response are disposed on the way out.
-                using (ManagementObjectCollection instances = klassInstance.GetInstances())
+                using (ManagementObjectCollection instances = wmiClass.GetInstances())
                 {
                     foreach (var instance in instances)
                     {
@@ -218,8 +217,8 @@ namespace Infrastructure.Models
             }
             finally
             {
-                if (klassInstance != null)
-                    klassInstance.Dispose();
+                if (wmiClass != null)
+                    wmiClass.Dispose();
                 if (inParams != null)
                     inParams.Dispose();
             }

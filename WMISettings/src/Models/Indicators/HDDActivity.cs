@@ -13,7 +13,6 @@ using Infrastructure.Interfaces;
 using Unity;
 using Prism.Logging;
 using Infrastructure.Events;
-using Prism.Events;
 using System.ServiceModel;
 using Infrastructure.Service;
 using System.ServiceProcess;

@@ -14,7 +14,6 @@ using Infrastructure.Interfaces;
 using Unity;
 using Infrastructure.Events;
 using Prism.Logging;
-using Prism.Events;
 using System.ServiceModel;
 using Infrastructure.Service;
 using System.ServiceProcess;

@@ -15,7 +15,6 @@ using Infrastructure.Interfaces;
 using Unity;
 using Infrastructure.Events;
 using Prism.Logging;
-using Prism.Events;
 using System.ServiceModel;
 using Infrastructure.Service;
 using System.ServiceProcess;
@@ -276,14 +275,14 @@ namespace WMISettings.Models.Indicators
             }
 
             // get settings from WMI
-            BLINKING_BEHAVIOR state;
+            BLINKING_BEHAVIOR behavior;
             // The behaviour and frequency reads are not inside a try, so a WMI exception here
             // propagates out of Initialize.
             Byte? wmiBehavior = _wmi.GetIndicatorControlItem(_led,
                                                              _indicator,
                                                              behaviorControlItem);
             // A missing behaviour byte is treated as ON.
-            state = (BLINKING_BEHAVIOR)(wmiBehavior.HasValue ? wmiBehavior.Value : (Byte)BLINKING_BEHAVIOR.SOLID);
+            behavior = (BLINKING_BEHAVIOR)(wmiBehavior.HasValue ? wmiBehavior.Value : (Byte)BLINKING_BEHAVIOR.SOLID);
             var wmiFrequency = _wmi.GetIndicatorControlItem(_led,
                                                             _indicator,
                                                             frequencyControlItem);
@@ -307,7 +306,7 @@ namespace WMISettings.Models.Indicators
             Color wmiColor = color.HasValue ? color.Value : Colors.Blue;
 
             // construct an instance of a PowerStateSetting to return
-            return new PowerStateSetting(State, wmiColor, state, frequency);
+            return new PowerStateSetting(State, wmiColor, behavior, frequency);
         }
 
 
