@@ -20,14 +20,12 @@ namespace LEDTrayApp
         static String _executableName = Infrastructure.Models.Constants.MAIN_APP_EXE; 
 
         private System.Windows.Forms.NotifyIcon _notifyIcon;
-        private System.Windows.Forms.ToolStripMenuItem _toolStrip;
 
         private Semaphore _singleInstance;
 
         private Models.SettingsClient _settingsClient;
 
         Process _uiProcess;
-        Process _CLIProcess;
 
         string _folderName;
 
@@ -47,7 +45,6 @@ namespace LEDTrayApp
             _settingsClient = new Models.SettingsClient(_logger);
 
             _notifyIcon = new System.Windows.Forms.NotifyIcon();
-            _toolStrip = new System.Windows.Forms.ToolStripMenuItem();
 
             _notifyIcon.DoubleClick +=
                 (s, args) => LaunchLEDManagerEXE();
@@ -88,7 +85,7 @@ namespace LEDTrayApp
         public void SubTray()
         {
             // Get all Profiles
-            string[] dirs = Directory.GetFiles(_folderName);
+            string[] files = Directory.GetFiles(_folderName);
 
             System.Windows.Forms.ToolStripMenuItem item;
 
@@ -97,18 +94,18 @@ namespace LEDTrayApp
             subTray.Text = "Profiles";
 
             // create tray item for each profile
-            foreach (var dir in dirs)
+            foreach (var file in files)
             {
                 item = new System.Windows.Forms.ToolStripMenuItem();
-                item.Text = Path.GetFileNameWithoutExtension(dir);
+                item.Text = Path.GetFileNameWithoutExtension(file);
 
-                // Each pass gets its own array, so each click handler sends the name of its own
+                // Each pass gets its own variable, so each click handler sends the name of its own
                 // profile and not the last one in the loop.
-                string[] profilesNames = new string[] { item.Text };
+                string profileName = item.Text;
                 subTray.DropDownItems.Add(item);
                 // The name is quoted after /profile, so a name with spaces reaches the CLI as one
                 // argument; a file name cannot hold a quote.
-                item.Click += (s, e) => LaunchLEDManagerCLI("/profile \"" + profilesNames[0] + "\"");
+                item.Click += (s, e) => LaunchLEDManagerCLI("/profile \"" + profileName + "\"");
             }
 
             _notifyIcon.ContextMenuStrip.Items.Add(subTray);
@@ -145,7 +142,7 @@ namespace LEDTrayApp
             string dir = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
             ProcessStartInfo proInfo = new ProcessStartInfo();
             proInfo.FileName = Path.Combine(dir, "LEDManagerCLI.exe");
-            proInfo.WindowStyle = ProcessWindowStyle.Hidden; // permite ocultar la ventana de comandos
+            proInfo.WindowStyle = ProcessWindowStyle.Hidden; // hides the command window
 
             // An empty argument string leaves Arguments unset, so the CLI starts with no switches.
             if (Args.Length > 0)
