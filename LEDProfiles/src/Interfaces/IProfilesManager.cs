@@ -4,8 +4,8 @@ using LEDControl.Interfaces;
 namespace LEDProfiles.Interfaces
 {
     /// <summary>
-    /// Names are case-sensitive keys that also serve as file names, so each name is unique and is
-    /// used with ".xml" appended.
+    /// Names are keys that ignore letter case and also serve as file names, so each name is unique
+    /// and is used with ".xml" appended.
     /// </summary>
     public interface IProfilesManager
     {

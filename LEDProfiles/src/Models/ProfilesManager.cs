@@ -20,13 +20,13 @@ namespace LEDProfiles.Models
     // The events used include:
     // - RefreshProfilesEvent: tells Profiles Tab to update the list of profiles
 
+    /// <summary>
+    /// The manager owns the in-memory list of profiles and their files in the profiles folder;
+    /// every method keeps the two in step, one file per profile named after the profile plus
+    /// ".xml".
+    /// </summary>
     public class ProfilesManager : IProfilesManager
     {
-        /// <summary>
-        /// The manager owns the in-memory list of profiles and their files in the profiles folder;
-        /// every method keeps the two in step, one file per profile named after the profile plus
-        /// ".xml".
-        /// </summary>
         private IEventAggregator _events;
         private ILoggerFacade _logger;
         private IUnityContainer _container;
@@ -236,8 +236,6 @@ namespace LEDProfiles.Models
         /// <returns>True if successful. False if not.</returns>
         public bool ExportProfile(string Path, string Name)
         {
-            var files = Directory.GetFiles(this._folderName);
-
             foreach (var p in _savedProfiles)
             {
                 if (p != null && p.Name == Name)

@@ -47,9 +47,7 @@ namespace LEDProfiles.Models.XML
         {
             // Color must be present; a state without it throws and the profile is dropped by the
             // caller's catch.
-            var result = new PowerStateSetting(this.State, this.Color.ConvertToColor(), this.Behavior, this.Frequency);
-
-            return result;
+            return new PowerStateSetting(this.State, this.Color.ConvertToColor(), this.Behavior, this.Frequency);
         }
     }
 }
