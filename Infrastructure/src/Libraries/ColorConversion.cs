@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using System.Linq;
 using System.Windows.Media;
 
 namespace Infrastructure.Libraries
@@ -92,12 +91,10 @@ namespace Infrastructure.Libraries
 
             // Convert each of the pairs from ASCII Hex digits to numbers
             int Value = -1;
-            // Always 2 here, since the length was already checked to be 6.
-            int Length = HexValue.Length >= 2 ? 2 : 1;
 
             for (int i = 0; i <= 4; i += 2)
             {
-                if (int.TryParse(HexValue.Substring(i, Length), NumberStyles.HexNumber, CultureInfo.CurrentCulture.NumberFormat, out Value))
+                if (int.TryParse(HexValue.Substring(i, 2), NumberStyles.HexNumber, CultureInfo.CurrentCulture.NumberFormat, out Value))
                 {
                     if (Value < 0 || Value > 255)
                         return false;
@@ -117,7 +114,7 @@ namespace Infrastructure.Libraries
         {
             bool Hash = true;
 
-            foreach (char i in Input.Select(c => c))
+            foreach (char i in Input)
             {
                 if (!Uri.IsHexDigit(i))
                 {
@@ -170,14 +167,14 @@ namespace Infrastructure.Libraries
 
             byte R = Convert.ToByte(Calculated);
 
-            Calculated = Convert.ToInt32(Value.G) / Factor; ;
+            Calculated = Convert.ToInt32(Value.G) / Factor;
 
             if (Calculated > 255 || Calculated < 0)
                 return Value;
 
             byte G = Convert.ToByte(Calculated);
 
-            Calculated = Convert.ToInt32(Value.B) / Factor; ;
+            Calculated = Convert.ToInt32(Value.B) / Factor;
 
             if (Calculated > 255 || Calculated < 0)
                 return Value;

@@ -30,7 +30,7 @@ namespace Infrastructure.Libraries
         {
             // Stays null when the file is missing, so a missing file returns default(T), the same
             // as an empty one.
-            object T_Type = null;
+            object result = null;
             XmlSerializer xmlSerializer = null;
 
             if (rootElementName.Length > 0)
@@ -51,10 +51,10 @@ namespace Infrastructure.Libraries
                 using (StreamReader readerStream = new StreamReader(readStream))
                 using (XmlReader xmlReader = XmlReader.Create(readerStream, new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null }))
                 {
-                    T_Type = (T)xmlSerializer.Deserialize(xmlReader);
+                    result = xmlSerializer.Deserialize(xmlReader);
                 }
             }
-            return (T)T_Type;
+            return (T)result;
         }
 
         /// <summary>
@@ -101,8 +101,6 @@ namespace Infrastructure.Libraries
             {
                 xmlSerializer.Serialize(writeFileStream, dataObject, xmlNamespace);
             }
-
-            xmlSerializer = null;
         }
 
         /// <summary>
