@@ -374,9 +374,9 @@ namespace LEDControl.Models
 
             // The gradient runs white at offset 0, the selected colour at 0.5 and black at 1.
             // Start (1,1) and end (0,0) put white at the bottom right.
-            gsc.Add(new GradientStop(Color.FromArgb(255, 255, 255, 255), 0));
+            gsc.Add(new GradientStop(Colors.White, 0));
             gsc.Add(new GradientStop(Color.FromArgb(255, SelectedColor.R, SelectedColor.G, SelectedColor.B), .5));
-            gsc.Add(new GradientStop(Color.FromArgb(255, 0, 0, 0), 1));
+            gsc.Add(new GradientStop(Colors.Black, 1));
 
             SliderColor = new LinearGradientBrush(gsc, new Point(1, 1), new Point(0, 0));
         }
