@@ -100,7 +100,7 @@ namespace LEDProfiles.Models
 
             // Names are compared ignoring case, as the file system does with their files, so
             // "work" clashes with another profile "Work" but not with the profile being renamed.
-            if (FindProfileIndex(NewName) != FindProfileIndex(OldName))
+            if (FindProfileIndex(NewName) != -1 && FindProfileIndex(NewName) != FindProfileIndex(OldName))
             {
                 MessageBox_OK messageBox = new MessageBox_OK(ERROR_TITLE, ERROR_MSG_PROFILE_EXISTS);
                 messageBox.ShowDialog();
